@@ -19,7 +19,6 @@ namespace telberix.Customs
         private clsCustomsFormSet _entryHead;
         private clsCustomsFormListSet _entryList;
         private string _needLicenses;
-        private string _tradeMode;
         private string _checkLicenses;
         private string _totalLicenses;
         private string _allLicenses;
@@ -261,10 +260,9 @@ namespace telberix.Customs
                 
             }
 
-            // The result is filtered against _totalLicenses, so after this step _allLicenses holds
-            // only this item's codes and earlier items' codes are dropped.
+            // This item's codes join those of the earlier items, each code kept once.
             _allLicenses = _allLicenses + _totalLicenses;
-            _allLicenses = FindSameString(_allLicenses, _totalLicenses);
+            _allLicenses = FindSameString(_allLicenses, _allLicenses);
         }   
         /// <summary>
         /// 21.30.40检查表体是否还有商品需要查询许可证
@@ -324,10 +322,9 @@ namespace telberix.Customs
                     while (oRead.Read())
                          if (oRead["DOCU_CODE"].ToString() == strCodeT)
                          {
-                             // No newline is added before the first code only when position 0
-                             // finds a match; if it finds none, the next match starts the text
-                             // without a newline as well.
-                             if (emlTemp1 == 0)
+                             // No newline is added before the first code found, whatever its
+                             // position.
+                             if (strLicenced == string.Empty)
                                  strLicenced = oRead["DOCU_CODE"].ToString();
                              else
                                  strLicenced = strLicenced + "\n" + oRead["DOCU_CODE"].ToString();
@@ -375,8 +372,7 @@ namespace telberix.Customs
                 oConn.ConnectionString = DBConnection.GetParameter();
                 oConn.Open();
                 oCmd = new OleDbCommand(sSQLStr, oConn);
-                // _tradeMode is never assigned in this class, so it is bound as an empty string.
-                oCmd.Parameters.AddWithValue("?", _tradeMode ?? string.Empty);
+                oCmd.Parameters.AddWithValue("?", _entryHead.trade_mode ?? string.Empty);
                 oCmd.Parameters.AddWithValue("?", _checkLicenses ?? string.Empty);
                 oCmd.Parameters.AddWithValue("?", _districtType ?? string.Empty);
                 // code_t and code_s are each bound twice, because each is compared with the low

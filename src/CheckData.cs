@@ -18,8 +18,8 @@ namespace telberix.Customs
         private int iNowMonth = DateTime.Now.Month; //当月
         private int iNowYear = DateTime.Now.Year;   //当年
         /// <summary>
-        /// bError is public and is never reset, so after one bad date this instance returns
-        /// "0000-00-00" for every later date too.
+        /// bError is public and is cleared at the start of each date check, so it tells whether the
+        /// last date checked was bad.
         /// </summary>
         public bool bError = false;
         #endregion
@@ -33,6 +33,7 @@ namespace telberix.Customs
         /// <returns></returns>
         public string strCheckDateTime(string strDateTime)
         {
+            bError = false;
             int iStrLen = strDateTime.Length;                   //获取长度
             string strNewDate = string.Empty;
             int iDay = 0;                                       //日

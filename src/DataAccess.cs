@@ -1,10 +1,8 @@
-using DataImpExp;
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
 using System.ComponentModel;
 using System.Data;
-using telberix.Content;
 
 namespace telberix.Customs {
     /// <summary>

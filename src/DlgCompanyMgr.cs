@@ -7,8 +7,6 @@ using System.Data.OleDb;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
-using telberix.Common;
-using Bottom;
 
 #endregion
 
@@ -102,8 +100,8 @@ namespace telberix.Customs
             }
 
             #region 解决了NULL显示的问题
-            // Only the first 20 rows (indexes 0 to 19) have DBNull replaced by empty strings. Rows
-            // past that keep DBNull until ClearTable runs.
+            // Only the first 20 rows (indexes 0 to 19) have DBNull replaced by empty strings here.
+            // ClearTable, started on ClearThread at the end of InitData, does the rows past that.
             for (int i = 0; i < 20 && i < dsCompany.Tables["company"].Rows.Count; i++)
             {
                 if (dsCompany.Tables["company"].Rows[i]["DISTRICT_C"].Equals(System.DBNull.Value))
@@ -127,6 +125,9 @@ namespace telberix.Customs
             dvCompany = new DataView(dsCompany.Tables["company"]);
             dgCompany.DataSource = dvCompany;
             comEdit = new DlgCompanyEdit();
+            ClearThread = new Thread(new ThreadStart(ClearTable));
+            ClearThread.IsBackground = true;
+            ClearThread.Start();
             return;
         }
 

@@ -71,6 +71,7 @@ namespace telberix.Customs
             btnExit.Name = "btnExit";
             btnExit.TabIndex = 0;
             btnExit.Text = "关闭(&C)";
+            btnExit.Click += new System.EventHandler(btnExit_Click);
             // 
             // btnPre
             // 
@@ -119,5 +120,10 @@ namespace telberix.Customs
 
         }
         #endregion
+
+        private void btnExit_Click(object sender, System.EventArgs e)
+        {
+            Close();
+        }
     }
 }

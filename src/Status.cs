@@ -15,7 +15,7 @@ namespace telberix.Customs
 
 		public static string ConvertStatus(string StatusCode)
 		{
-			return "";
+			return customsSet.GetStatusDescription(StatusCode);
 		}
 
 		public Status()

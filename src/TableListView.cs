@@ -236,7 +236,7 @@ namespace telberix.Customs
 			set
 			{
 				// A null table, or the same instance set again, falls through to the reset below
-				// rather than reloading the table.
+				// rather than reloading the table; the reset forgets the table.
 				if((value != null)&&(!value.Equals(table)))
 				{
 					table = value;
@@ -246,8 +246,9 @@ namespace telberix.Customs
 					ShowTable();
 					return;
 				}
+				table = null;
 				this.CountText.Text = "0 项";
-				this.label_SumPageCount.Text="0 项";
+				this.label_SumPageCount.Text="0 页";
 				this.DownCurrentPage.Visible=false;
 				listView.Items.Clear();
 				listView.Columns.Clear();
@@ -329,10 +330,11 @@ namespace telberix.Customs
 
 		private void ShowPageNumber()
 		{
-			// Page count is count/300+1 in integer division, so an exact multiple adds one empty
-			// trailing page. For example, 600 rows give 3 pages, and 0 rows give 1.
-			this.label_SumPageCount.Text=System.Convert.ToInt32(table.DefaultView.Count/this.SetNumber+1)+"  页";
-			this.DownCurrentPage.Maximum=table.DefaultView.Count/this.SetNumber+1;
+			// Page count is count/300 rounded up, and at least 1. For example, 600 rows give 2
+			// pages, 601 give 3, and 0 rows give 1.
+			int pages=System.Math.Max(1,(table.DefaultView.Count+this.SetNumber-1)/this.SetNumber);
+			this.label_SumPageCount.Text=pages+"  页";
+			this.DownCurrentPage.Maximum=pages;
 			this.DownCurrentPage.Minimum=1;
 			// Setting Value raises ValueChanged, which already redraws rows. The ShowRows call
 			// that follows then draws the same page again.

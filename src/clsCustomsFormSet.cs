@@ -377,7 +377,7 @@ namespace telberix.Customs
 			catch(System.Exception e)
 			{
 				// A failure while reading is only written to the console, and control falls
-				// through to the final return true.
+				// through to the final return false.
 				System.Console.Write(e.ToString());
 			}
 			finally
@@ -386,8 +386,9 @@ namespace telberix.Customs
 				if(conn.State != System.Data.ConnectionState.Closed)
 					conn.Close();
 			}
-			// Reached only after an exception, since both reader branches return earlier.
-			return true;
+			// Reached only after an exception, since both reader branches return earlier: the
+			// declaration was not read.
+			return false;
 		}
 
 		//报关单表体容器数据

@@ -2,10 +2,6 @@ using System;
 using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Data;
-using telberix.Customs.control;
-using telberix.deal;
-using telberix.common;
-using telberix.filesystem;
 
 namespace telberix.Customs
 {
@@ -139,7 +135,7 @@ namespace telberix.Customs
 		public static string GetConfigSQLConnection()
 		{
 			string roomInfo;				
-			roomInfo ="";
+			roomInfo =DBConnection.GetSqlConn();
 			 
 			return roomInfo;
 		}

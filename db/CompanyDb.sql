@@ -1,0 +1,5 @@
+-- CompanyDb: the company register.
+
+CREATE TABLE company (TRADE_CO TEXT, FULL_CO TEXT, TAXY_RG_NO TEXT, DISTRICT_C TEXT, CO_OWNER TEXT, CO_TYPE TEXT);
+
+INSERT INTO company VALUES ('1101910001', '北京示例贸易有限公司', '110101000000001', '11019', '1', NULL);
