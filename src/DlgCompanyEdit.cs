@@ -71,7 +71,7 @@ namespace telberix.Customs
             // 
             this.label1.Location = new System.Drawing.Point(20, 24);
             this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(80, 12);
+            this.label1.Size = new System.Drawing.Size(80, 16);
             this.label1.TabIndex = 0;
             this.label1.Text = "海关编码：";
             // 
@@ -88,7 +88,7 @@ namespace telberix.Customs
             // 
             this.label2.Location = new System.Drawing.Point(20, 60);
             this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(80, 12);
+            this.label2.Size = new System.Drawing.Size(80, 16);
             this.label2.TabIndex = 2;
             this.label2.Text = "企业名称：";
             // 
@@ -104,7 +104,7 @@ namespace telberix.Customs
             // 
             this.label3.Location = new System.Drawing.Point(20, 96);
             this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(80, 12);
+            this.label3.Size = new System.Drawing.Size(80, 16);
             this.label3.TabIndex = 4;
             this.label3.Text = "税务登记号：";
             // 
@@ -151,7 +151,7 @@ namespace telberix.Customs
             this.MinimizeBox = false;
             this.Name = "DlgCompanyEdit";
             this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.ResumeLayout(false);
 
         }

@@ -1160,7 +1160,7 @@ namespace telberix.Customs
             return source.Trim();
 		}
         /// <summary>
-        /// Returns the number of header rows plus one as a string; with 41 rows it gives "41".
+        /// Returns the number of header rows plus one as a string; with 41 rows it gives "42".
         /// </summary>
         public string GetMaxID()
 		{

@@ -67,7 +67,10 @@ namespace telberix.Customs.Tests
 			{
 				DataGrid grid = Ui.Find<DataGrid>(manager, "dgCompany");
 				TextBox name = Ui.Find<TextBox>(manager, "tbFull_CO");
-				Assert.AreEqual("海关编号", ((DataView)grid.DataSource).Table.Columns[0].ColumnName);
+				DataColumnCollection columns = ((DataView)grid.DataSource).Table.Columns;
+				Assert.AreEqual("海关编号|企业名称|税务登记号|企业所在地区|企业性质|企业类别", string.Join("|", new[] {
+					columns[0].ColumnName, columns[1].ColumnName, columns[2].ColumnName,
+					columns[3].ColumnName, columns[4].ColumnName, columns[5].ColumnName }));
 				Ui.Later(() =>
 				{
 					DlgCompanyEdit edit = Ui.Open<DlgCompanyEdit>();
@@ -93,11 +96,13 @@ namespace telberix.Customs.Tests
 					DlgCompanyEdit edit = Ui.Open<DlgCompanyEdit>();
 					Assert.AreEqual("3101930002", edit.tbTRADE_CO.Text);
 					edit.tbFULL_CO.Text = "上海测试股份有限公司";
+					edit.tbTAXYRGNO.Text = "310000000000009";
 					Ui.Click(edit, "btOK");
 				});
 				Ui.Click(manager, "btEdit");
 				Assert.AreEqual("上海测试股份有限公司", ((DataView)grid.DataSource)[0]["企业名称"]);
-				Assert.AreEqual("上海测试股份有限公司", Scalar(Company, "select FULL_CO from company where TRADE_CO='3101930002'"));
+				Assert.AreEqual("310000000000009", ((DataView)grid.DataSource)[0]["税务登记号"]);
+				Assert.AreEqual("上海测试股份有限公司|310000000000009", Scalar(Company, "select FULL_CO || '|' || TAXY_RG_NO from company where TRADE_CO='3101930002'"));
 
 				name.Text = "O'Neil";
 				Ui.Click(manager, "btSelect");
@@ -171,8 +176,10 @@ namespace telberix.Customs.Tests
 				Assert.AreEqual("2  页", Ui.Find<Label>(dialog, "label_SumPageCount").Text);
 				Assert.AreEqual(300, list.Items.Count);
 				NumericUpDown page = Ui.Find<NumericUpDown>(dialog, "DownCurrentPage");
+				Assert.AreEqual("1000", list.Items[0].Text);
 				page.Value = 2;
 				Assert.AreEqual(300, list.Items.Count);
+				Assert.AreEqual("1297", list.Items[0].Text);
 				Assert.AreEqual(2, page.Maximum);
 				Ui.Click(dialog, "button_Close");
 			});
