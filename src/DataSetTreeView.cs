@@ -83,8 +83,8 @@ namespace telberix.Customs
 		{
 			set
 			{
-				// Null is ignored; each non-null assignment appends another root node, and only
-				// Nodes[0] is read afterwards.
+				// Null is ignored; each non-null assignment rebuilds the tree under a single root
+				// node, Nodes[0].
 				if(value != null)
 				{
 					dataSet = value;
@@ -108,9 +108,10 @@ namespace telberix.Customs
 
 		private void ShowDataSet()
 		{
-			// A "CName" extended property supplies the display name; any extended property without
-			// that key throws here.
-			if(dataSet.ExtendedProperties.Count > 0)
+			// A "CName" extended property supplies the display name; without that key the
+			// DataSetName or TableName is shown.
+			treeView.Nodes.Clear();
+			if(dataSet.ExtendedProperties.Contains("CName"))
 				treeView.Nodes.Add(new TreeNode(dataSet.ExtendedProperties["CName"].ToString()));
 			else
 				treeView.Nodes.Add(new TreeNode(dataSet.DataSetName));
@@ -118,7 +119,7 @@ namespace telberix.Customs
             // in Tables.
             foreach (DataTable dt in dataSet.Tables)
             {
-                if (dt.ExtendedProperties.Count > 0)
+                if (dt.ExtendedProperties.Contains("CName"))
                     treeView.Nodes[0].Nodes.Add(new TreeNode(dt.ExtendedProperties["CName"].ToString()));
                 else
                     treeView.Nodes[0].Nodes.Add(new TreeNode(dt.TableName));
@@ -127,9 +128,20 @@ namespace telberix.Customs
 
 		private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
 		{
-			// Fires on every selection, passing null when a non-table node is picked.
+			// Fires on every selection, passing null when a non-table node is picked, or when the
+			// picked table cannot be read, which the user is told.
 			if (this.ChangTable != null)
-				this.ChangTable(this.Table);
+			{
+				try
+				{
+					this.ChangTable(this.Table);
+				}
+				catch(Exception error)
+				{
+					MessageBox.Show(this, "代码表读取失败：" + error.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					this.ChangTable(null);
+				}
+			}
 		}
 	}
 }

@@ -481,10 +481,10 @@ namespace telberix.Customs
                 DataRow[] drcs = dvCompany.Table.Select(strSelect, "", DataViewRowState.CurrentRows);
                 dr = drcs[dgCompany.CurrentRowIndex];
             }
-            // These casts require non-null cells. A DBNull value throws InvalidCastException.
-            strTradeCo = (string)dr["海关编号"];
-            strFullCo = (string)dr["企业名称"];
-            strTAXYRGNO = (string)dr["税务登记号"];
+            // A DBNull cell is shown as an empty box.
+            strTradeCo = dr["海关编号"].ToString();
+            strFullCo = dr["企业名称"].ToString();
+            strTAXYRGNO = dr["税务登记号"].ToString();
             //使用Edit界面显示数据
             comEdit.Text = "编辑企业注册信息";
             comEdit.tbTRADE_CO.Text = strTradeCo;

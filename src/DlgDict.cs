@@ -20,16 +20,28 @@ namespace telberix.Customs
         private Button button_Close;
 
         /// <summary>
-        /// Creates a new dialog on each call and keeps it and the dictionary in static fields.
+        /// Creates a new dialog on each call and keeps it and the dictionary in static fields; the
+        /// dialog is disposed once it closes, or at once when the dictionary cannot be read.
         /// InitTableDecript must run before the DataSet is handed to the view.
         /// </summary>
         public static void OpenDlgDict()
         {
             dlgDict = new DlgDict();
-            dictionaryEx = DataAccess.GetDictEx();
+            try
+            {
+                dictionaryEx = DataAccess.GetDictEx();
+            }
+            catch (Exception error)
+            {
+                // Without the dictionary description there is nothing to show.
+                MessageBox.Show(null, "标准代码读取失败：" + error.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                dlgDict.Dispose();
+                return;
+            }
             dictionaryEx.InitTableDecript();
             dlgDict.dictView.DataSet = dictionaryEx;
             dlgDict.ShowDialog();
+            dlgDict.Dispose();
             return;
         }
 

@@ -30,6 +30,10 @@ namespace telberix.Customs
 		private System.Windows.Forms.MenuItem menu_Delete;
 		private static DlgNewsList dlgNewsList;
 		/// <summary>
+		/// Unread notices share this font, which is disposed with the dialog.
+		/// </summary>
+		private System.Drawing.Font boldFont=new Font("宋体", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(134)));
+		/// <summary>
 		/// 必需的设计器变量。
 		/// </summary>
 		private System.ComponentModel.Container components = null;
@@ -75,6 +79,7 @@ namespace telberix.Customs
 				{
 					components.Dispose();
 				}
+				boldFont.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -189,6 +194,9 @@ namespace telberix.Customs
 		{
 			int seq = 1;
 			listView.Items.Clear();
+			// A first read that failed leaves no table, and so an empty list.
+			if(dataTable == null)
+				return;
 			// Column 0 is a running number from 1, and column i shows field i-1 of the row.
 			foreach(DataRowView dataRowView in dataTable.DefaultView)
 			{
@@ -198,7 +206,7 @@ namespace telberix.Customs
 					strItem[i] = dataRowView[i-1].ToString();
 				//未读新闻用红色显示，已读新闻用蓝色显示
 				if(!dataRowView[2].ToString().Equals("1"))
-					listView.Items.Add(new ListViewItem(strItem,0,System.Drawing.Color.Red,this.listView.BackColor,new Font("宋体", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(134)))));
+					listView.Items.Add(new ListViewItem(strItem,0,System.Drawing.Color.Red,this.listView.BackColor,boldFont));
 				else
 					listView.Items.Add(new ListViewItem(strItem,0,System.Drawing.Color.Blue,this.listView.BackColor,this.listView.Font));
 			}
@@ -214,8 +222,10 @@ namespace telberix.Customs
 			}
 			catch(System.Exception error)
 			{
-				// On failure, dataTable keeps its previous contents, or stays null the first time.
+				// On failure, dataTable keeps its previous contents, or stays null the first time,
+				// and the user is told.
 				Console.WriteLine(error.ToString());
+				MessageBox.Show(null, "公告读取失败：" + error.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 		private void Delete(string pk)
@@ -227,6 +237,7 @@ namespace telberix.Customs
 			catch(System.Exception error)
 			{
 				Console.WriteLine(error.ToString());
+				MessageBox.Show(null, "公告删除失败：" + error.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 		private void Update(string pk)
@@ -237,7 +248,9 @@ namespace telberix.Customs
 			}
 			catch(System.Exception error)
 			{
+				// DisplayContend shows the failure and leaves the row unread.
 				Console.WriteLine(error.ToString());
+				throw;
 			}
 		}
 		private void DataRefresh()
@@ -266,6 +279,7 @@ namespace telberix.Customs
 			catch(Exception error)
 			{
 				error.ToString();
+				MessageBox.Show(null, "公告显示失败：" + error.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 		private void RemoveContend()

@@ -208,9 +208,10 @@ namespace telberix.Customs
 					{
 						conn.Close();
 					}
-					strPortHead=tbPortHead.Text.Trim();
-					MessageBox.Show(null, "数据保存成功！", "提示",MessageBoxButtons.OK, MessageBoxIcon.Error); 
 				}
+				// Reached only when the statement ran: the value is recorded and success reported.
+				strPortHead=tbPortHead.Text.Trim();
+				MessageBox.Show(null, "数据保存成功！", "提示",MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 		#endregion

@@ -270,7 +270,7 @@ namespace telberix.Customs
 			try
 			{
 				foreach(System.Data.DataColumn dc in table.Columns)
-					if (dc.ExtendedProperties.Count > 0)
+					if (dc.ExtendedProperties.Contains("CName"))
 						listView.Columns.Add(dc.ExtendedProperties["CName"].ToString(),100,HorizontalAlignment.Left);
 					else
 						listView.Columns.Add(dc.ColumnName,100,HorizontalAlignment.Left);
@@ -279,7 +279,7 @@ namespace telberix.Customs
 				// Throws on a table with no columns; the catch below then leaves the panel partly
 				// reset.
 				comboBox_Field.SelectedIndex = 0;
-				if(table.ExtendedProperties.Count > 0)
+				if(table.ExtendedProperties.Contains("CName"))
 					TableNameText.Text = table.ExtendedProperties["CName"].ToString();
 				else
 					TableNameText.Text = table.TableName;
@@ -381,12 +381,15 @@ namespace telberix.Customs
 			try
 			{
 				// The column name goes in unbracketed, so a name with spaces or special characters
-				// makes the expression throw. The previous filter then stays in force.
+				// makes the expression throw. The previous filter then stays in force, and the user
+				// is told that the query did not run.
 				table.DefaultView.RowFilter = table.Columns[comboBox_Field.SelectedIndex].ColumnName + " LIKE '%" + EscapeLikeValue(textBox_Value.Text) + "%'";
 			}
 				catch(Exception e)
 			{
 				System.Console.WriteLine(e.ToString());
+				MessageBox.Show(this,"查询失败："+e.Message,"查询失败",MessageBoxButtons.OK,MessageBoxIcon.Warning);
+				return;
 			}
 			ShowPageNumber();	
 			ShowRows();
@@ -424,7 +427,9 @@ namespace telberix.Customs
 
 		private void DownCurrentPage_ValueChanged(object sender, System.EventArgs e)
 		{
-			ShowRows();
+			// Before any table is shown there are no rows to page through.
+			if(table != null)
+				ShowRows();
 		}
 	}
 

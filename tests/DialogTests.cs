@@ -48,6 +48,23 @@ namespace telberix.Customs.Tests
 		}
 
 		[Test]
+		public void AFailedSaveIsNeitherReportedNorRecorded()
+		{
+			DlgPortHeadEdit dialog = new DlgPortHeadEdit();
+			Ui.Modal(() => dialog.ShowDialog(), () =>
+			{
+				Sql(Module60, "DROP TABLE PORT_HEAD");
+				Ui.Find<TextBox>(dialog, "tbPortHead").Text = "51";
+				Assert.Catch(() => Ui.Click(dialog, "btOK"));
+				Sql(Module60, "CREATE TABLE PORT_HEAD (port_head TEXT)");
+				Ui.Click(dialog, "btOK");
+				Assert.AreEqual("51", Scalar(Module60, "select port_head from PORT_HEAD"));
+				dialog.Close();
+			});
+			CollectionAssert.AreEqual(new[] { "提示" }, Ui.Messages);
+		}
+
+		[Test]
 		public void TheNoticeDetailClosesFromItsButton()
 		{
 			DlgNewsDetail dialog = new DlgNewsDetail();
@@ -119,6 +136,27 @@ namespace telberix.Customs.Tests
 				Ui.Click(manager, "btShowAll");
 				Assert.AreEqual(1, ((DataTable)grid.DataSource).Rows.Count);
 				Ui.Click(manager, "btOk");
+			});
+		}
+
+		[Test]
+		public void ACompanyWithNoTaxNumberCanBeEdited()
+		{
+			Sql(Company, "UPDATE company SET TAXY_RG_NO = NULL");
+			DlgCompanyMgr manager = new DlgCompanyMgr();
+			Ui.Modal(() => manager.ShowDialog(), () =>
+			{
+				Ui.Find<DataGrid>(manager, "dgCompany").CurrentRowIndex = 0;
+				Ui.Later(() =>
+				{
+					DlgCompanyEdit edit = Ui.Open<DlgCompanyEdit>();
+					Assert.AreEqual("", edit.tbTAXYRGNO.Text);
+					edit.tbTAXYRGNO.Text = "110101000000009";
+					Ui.Click(edit, "btOK");
+				});
+				Ui.Click(manager, "btEdit");
+				Assert.AreEqual("110101000000009", Scalar(Company, "select TAXY_RG_NO from company"));
+				manager.Close();
 			});
 		}
 
@@ -204,6 +242,42 @@ namespace telberix.Customs.Tests
 				Assert.AreEqual(3, list.Items.Count);
 				Ui.Click(dialog, "button_Close");
 			});
+		}
+
+		[Test]
+		public void TheCodeTreeIsBuiltAnewAndThePageBoxWaitsForATable()
+		{
+			DataSetTreeView view = new DataSetTreeView();
+			DictionaryEx first = new DictionaryEx();
+			first.Tables.Add("CURR").ExtendedProperties["CName"] = "币制代码";
+			view.DataSet = first;
+			DictionaryEx second = new DictionaryEx();
+			second.ExtendedProperties["Source"] = "参数库";
+			second.Tables.Add("PORT").ExtendedProperties["Source"] = "参数库";
+			view.DataSet = second;
+			TreeView tree = Ui.Find<TreeView>(view, "treeView");
+			Assert.AreEqual(1, tree.Nodes.Count);
+			Assert.AreEqual("NewDataSet", tree.Nodes[0].Text);
+			Assert.AreEqual(1, tree.Nodes[0].Nodes.Count);
+			Assert.AreEqual("PORT", tree.Nodes[0].Nodes[0].Text);
+
+			TableListView list = new TableListView();
+			Ui.Find<NumericUpDown>(list, "DownCurrentPage").Value = 2;
+			Assert.AreEqual(0, Ui.Find<ListView>(list, "listView").Items.Count);
+		}
+
+		[Test]
+		public void NoticesThatCannotBeReadAreReportedAndTheListIsEmpty()
+		{
+			Sql(Module60, "DROP TABLE SH_USERPROMPT");
+			// The message comes from the constructor, so the steps wait one more tick for the dialog.
+			Ui.Modal(DlgNewsList.OpenDlgNewsList, () => Ui.Later(() =>
+			{
+				DlgNewsList dialog = Ui.Open<DlgNewsList>();
+				Assert.AreEqual(0, Ui.Find<ListView>(dialog, "listView").Items.Count);
+				dialog.Close();
+			}));
+			CollectionAssert.AreEqual(new[] { "提示" }, Ui.Messages);
 		}
 
 		[Test]
