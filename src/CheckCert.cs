@@ -21,7 +21,7 @@ namespace telberix.Customs
         private string _needLicenses;
         private string _checkLicenses;
         private string _totalLicenses;
-        private string _allLicenses;
+        private string _allLicenses = string.Empty;
         /// <summary>
         /// The connection string passed in is stored, but every query reads its connection from
         /// DBConnection instead.
@@ -104,7 +104,9 @@ namespace telberix.Customs
             }
             catch (Exception)
             {
-                return emlTemp;
+                // Without the trade mode's licences the check cannot go on, so the error is
+                // passed on to the caller of CheckNeedCert.
+                throw;
             }
             finally
             {
@@ -195,7 +197,8 @@ namespace telberix.Customs
             }
             catch (Exception)
             {
-                return emlTemp;
+                // An item whose commodity could not be read is not taken as needing no licences.
+                throw;
             }
             finally
             {
@@ -338,7 +341,8 @@ namespace telberix.Customs
             }
             catch (Exception)
             {
-                return strLicenced;
+                // A failed lookup is not taken as needing no documents, or fewer.
+                throw;
             }
             finally
             {

@@ -46,10 +46,11 @@ namespace telberix.Customs
             int iCount = 0;                                     //判定特殊字符参数
             #region 分割字符串为数字
             // Scans right to left, so the first number group is the day, then the month, then the
-            // year. For example "2024/3/5" gives day 5, month 3, year 2024.
+            // year. For example "2024/3/5" gives day 5, month 3, year 2024. Only the digits 0 to 9
+            // count as digits, since Int32.Parse reads no others; any other character separates.
             for (int i = iStrLen - 1; i > -1; i--)
             { 
-                if (Char.IsNumber(strDateTime, i))
+                if (strDateTime[i] >= '0' && strDateTime[i] <= '9')
                     strTempNumber = strDateTime[i].ToString() + strTempNumber;
                 else
                 {
@@ -123,8 +124,9 @@ namespace telberix.Customs
                 else if (iFlag == 0)//表示未分割过两种情况，长度为2，长度为1
                 {
                     // One or two digits with no separator are read as a day in the current month.
-                    // Above 31, the digits are split, so "45" becomes month 4, day 5.
-                    if (iStrLen < 3)
+                    // Above 31, the digits are split, so "45" becomes month 4, day 5. Empty text
+                    // is a bad date.
+                    if (iStrLen > 0 && iStrLen < 3)
                     {
                         if (iCount > 0)
                             return "0000-00-00";
@@ -134,10 +136,10 @@ namespace telberix.Customs
                             iDay = 1;
                         if (iDay < 32)
                         {
-                            // iDay may be 0 to 31 here, and no check is made that the day exists
-                            // in the current month.
+                            // iDay is 1 to 31 here; CheckDate tells whether the day exists in the
+                            // current month.
                             strNewDate = iNowYear + "-" + GetFormStr(iNowMonth) + "-" + GetFormStr(iDay);
-                            if (!bError)
+                            if (!bError && CheckDate(strNewDate))
                                 return strNewDate;
                             else
                                 return "0000-00-00";
@@ -150,7 +152,7 @@ namespace telberix.Customs
                             strTemp = strDateTime.Substring(1, 1);
                             iDay = Int32.Parse(strTemp);
                             strNewDate = iNowYear + "-" + GetFormStr(iMonth) + "-" + GetFormStr(iDay);
-                            if (!bError)
+                            if (!bError && CheckDate(strNewDate))
                                 return strNewDate;
                             else
                                 return "0000-00-00";
@@ -166,7 +168,7 @@ namespace telberix.Customs
                 if (iFlag == 3)
                 {
                     strNewDate = GetFormYear(iYear) + "-" + GetFormMonth(iMonth) + "-" + GetFormDay(iDay);
-                    if (!bError)
+                    if (!bError && CheckDate(strNewDate))
                         return strNewDate;
                     else
                         return "0000-00-00";
@@ -175,7 +177,7 @@ namespace telberix.Customs
                 else if (iFlag == 2)
                 {
                     strNewDate = GetFormYear(iNowYear) + "-"  + GetFormMonth(iMonth) + "-" + GetFormDay(iDay);
-                    if (!bError)
+                    if (!bError && CheckDate(strNewDate))
                         return strNewDate;
                     else
                         return "0000-00-00";
@@ -199,7 +201,8 @@ namespace telberix.Customs
         /// </summary>
         private string GetFormDay(int iDay)
         {
-            // Only upper bounds are checked, so a day or month of 0 passes as "00".
+            // Only upper bounds are checked here; CheckDate then rejects a day or month of 0 and a
+            // day past the end of its month.
             if (iDay > 31)
             {
                 bError = true;
@@ -230,6 +233,16 @@ namespace telberix.Customs
                 return "0000";
             }
             return GetFormYearStr(iYear);
+        }
+        /// <summary>
+        /// 日期是否存在，如2月30日、0月不存在；不存在时置bError
+        /// </summary>
+        private bool CheckDate(string strDate)
+        {
+            DateTime dtDate;
+            if (!DateTime.TryParseExact(strDate, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dtDate))
+                bError = true;
+            return !bError;
         }
         #endregion
         /// <summary>
@@ -327,8 +340,8 @@ namespace telberix.Customs
                         if (Length <= AllLength && DotLength <= (AllLength - LittleLength) && (Length - DotLength) <= LittleLength)
                             return GetFormAllLengthStr(strNumber, LittleLength - (Length - DotLength));
                     }
-                    // Values that fail the length checks are returned unchanged, not cleared.
-                    return strNumber;
+                    // Values that fail the length checks are cleared, as in the whole-number case.
+                    return "0." + GetFormLengthStr("0", LittleLength);
                 }
             }
         }

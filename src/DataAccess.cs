@@ -152,9 +152,10 @@ namespace telberix.Customs {
                 OleDbDataAdapter.Fill(dictDesc.DictColumnDec);
             } catch (Exception e) {
                 Console.WriteLine(e);
+                throw;
             }
-            // If either fill throws, the error is only written to the console and a partly or
-            // wholly empty DictDesc is returned.
+            // If either fill throws, the error is written to the console and passed on to the
+            // caller, so no partly or wholly empty DictDesc is returned.
             return dictDesc;
         }
 
@@ -168,19 +169,19 @@ namespace telberix.Customs {
         /// 根据表名得到表数据
         /// </summary>
         public static DataTable GetTableByName(string tableName, string connectType) {
-            // Exceptions are not rethrown, so callers get an empty table when the query or
-            // connection fails.
+            // Exceptions are rethrown, so callers never take a failed query or connection for an
+            // empty table.
             DataTable DT = new DataTable();
             MyCommand command = new MyCommand(tableName, connectType);
             try {
                 OleDbDataAdapter.SelectCommand.CommandText = command.GetSqlText();
                 OleDbDataAdapter.SelectCommand.Connection.ConnectionString = command.GetConnectionString();
                 OleDbDataAdapter.Fill(DT);
-                // The table name is set only after a successful fill; on error the empty DataTable
-                // keeps its default name.
+                // The table name is set only after a successful fill.
                 DT.TableName = tableName;
             } catch (Exception ex) {
                 Console.WriteLine(ex.ToString());
+                throw;
             }
             return DT;
         }
@@ -202,7 +203,9 @@ namespace telberix.Customs {
                 OleDbDataAdapter.SelectCommand.ExecuteNonQuery();
                 OleDbDataAdapter.SelectCommand.Connection.Close();
             } catch (Exception e) {
+                // The caller is told that the statement did not run.
                 Console.WriteLine(e.ToString());
+                throw;
             } finally {
                 // If execution throws after Open, the shared connection is still closed here so
                 // later calls start from a closed state.

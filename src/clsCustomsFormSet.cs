@@ -144,7 +144,8 @@ namespace telberix.Customs
 		public bool getCustomsForm(string pre_entry_id)
 		{
 			// Only the header lookup decides whether the declaration exists; the three detail
-			// loads below add whatever rows they find and do not fail on none.
+			// loads below add whatever rows they find and do not fail on none, but a detail load
+			// that fails throws.
 			if(!getCustomsFormDataFromDataBase(pre_entry_id))
 				throw new System.Exception("指定编号的单据不存在");
 			// The detail loads append to FormLists, ContainerList and Certificates without
@@ -423,6 +424,7 @@ namespace telberix.Customs
 			catch(System.Exception e)
 			{
 				System.Console.Write(e.ToString());
+				throw;
 			}
 			finally
 			{
@@ -510,7 +512,10 @@ namespace telberix.Customs
 			}
 			catch(System.Exception e)
 			{
+				// A list that failed to load must not pass for an empty one, which a later save
+				// would write back over the stored lines.
 				System.Console.Write(e.ToString());
+				throw;
 			}
 			finally
 			{
@@ -551,6 +556,7 @@ namespace telberix.Customs
 			catch(System.Exception e)
 			{
 				System.Console.Write(e.ToString());
+				throw;
 			}
 			finally
 			{
@@ -814,8 +820,9 @@ namespace telberix.Customs
 		public bool SetCustomsFormListToDatabase()
 		{
 
-			// Delete and inserts run on one connection without a transaction, so a failing insert
-			// leaves the earlier lines deleted and only part of the new ones written.
+			// Delete and inserts run in one transaction, committed only after the last insert, so a
+			// bad value or a failing insert leaves the stored lines as they were: closing the
+			// connection rolls back what was not committed.
 			string strResultSql="delete from FORM_LIST_REL where pre_entry_id='"+GlobalFunc.getSqlString(pre_entry_id)+"'";			
 			OleDbConnection conn=new OleDbConnection();
 			
@@ -824,6 +831,7 @@ namespace telberix.Customs
 				conn.ConnectionString=this.strConnString;
 				conn.Open();
 				OleDbCommand cmd=new OleDbCommand(strResultSql,conn);
+				cmd.Transaction=conn.BeginTransaction();
 				cmd.ExecuteNonQuery();
 				clsCustomsFormListSet clsClsCFS;
 
@@ -886,6 +894,7 @@ namespace telberix.Customs
 					cmd.CommandText=strResultSql;
 					cmd.ExecuteNonQuery();
 				}
+				cmd.Transaction.Commit();
 				return true;
 			}
 			catch(System.Exception e)
@@ -913,6 +922,7 @@ namespace telberix.Customs
 				conn.ConnectionString=this.strConnString;
 				conn.Open();
 				OleDbCommand cmd=new OleDbCommand(strResultSql,conn);
+				cmd.Transaction=conn.BeginTransaction();
 				cmd.ExecuteNonQuery();
 				clsCustomsContainerSet clsClsCFS;
 
@@ -930,6 +940,7 @@ namespace telberix.Customs
 					cmd.CommandText=strResultSql;
 					cmd.ExecuteNonQuery();
 				}
+				cmd.Transaction.Commit();
 				return true;
 			}
 			catch(System.Exception e)
@@ -956,6 +967,7 @@ namespace telberix.Customs
 				conn.ConnectionString=this.strConnString;
 				conn.Open();
 				OleDbCommand cmd=new OleDbCommand(strResultSql,conn);
+				cmd.Transaction=conn.BeginTransaction();
 				cmd.ExecuteNonQuery();
 				clsCustomsFormCertificatesSet clsCFS;
 				for(int i=0;i<Certificates.Count;i++)
@@ -971,6 +983,7 @@ namespace telberix.Customs
 					cmd.CommandText=strResultSql;
 					cmd.ExecuteNonQuery();
 				}
+				cmd.Transaction.Commit();
 				return true;
 			}
 			catch(System.Exception e)
@@ -987,8 +1000,8 @@ namespace telberix.Customs
 		//通过报关单预录入编号删除报关单
 		public void delCustomsForm(string pre_entry_id)
 		{
-			// Each delete step swallows its own exception, so a failing step does not stop the
-			// later ones and the caller is never told.
+			// A failing delete step throws, so the later steps do not run: the header stays
+			// while rows keyed by it remain, and the caller is told.
 			this.delCustomsListFormToDatabase(pre_entry_id);
 			this.delCustomsContainersFormToDatabase(pre_entry_id);
 			this.delCustomsCertificatesFormToDatabase(pre_entry_id);
@@ -1014,7 +1027,7 @@ namespace telberix.Customs
 			}
 			catch (System.Exception)
 			{
-				return;
+				throw;
 			}
 			finally
 			{
@@ -1039,7 +1052,7 @@ namespace telberix.Customs
 			}
 			catch (System.Exception)
 			{
-				return;
+				throw;
 			}
 			finally
 			{
@@ -1063,7 +1076,7 @@ namespace telberix.Customs
 			}
 			catch (System.Exception)
 			{
-				return;
+				throw;
 			}
 			finally
 			{
@@ -1088,7 +1101,7 @@ namespace telberix.Customs
 			}
 			catch (System.Exception)
 			{
-				return;
+				throw;
 			}
 			finally
 			{
@@ -1114,7 +1127,7 @@ namespace telberix.Customs
 			}
 			catch (System.Exception)
 			{
-				return;
+				throw;
 			}
 			finally
 			{
@@ -1160,7 +1173,8 @@ namespace telberix.Customs
             return source.Trim();
 		}
         /// <summary>
-        /// Returns the number of header rows plus one as a string; with 41 rows it gives "42".
+        /// Returns the number of header rows plus one as a string, or the next number after it
+        /// that no header uses as its pre_entry_id; with 41 rows it gives "42" when "42" is free.
         /// </summary>
         public string GetMaxID()
 		{
@@ -1177,6 +1191,14 @@ namespace telberix.Customs
 				// InvalidCastException.
 				int nCOUNT=((int)cmd.ExecuteScalar());
 				nCOUNT++;
+				// After a deletion the count plus one can already be in use.
+				cmd=new OleDbCommand("select count(*) from FORM_HEAD_REL where pre_entry_id=?",conn);
+				OleDbParameter id=cmd.Parameters.AddWithValue("?", nCOUNT.ToString());
+				while((int)cmd.ExecuteScalar()>0)
+				{
+					nCOUNT++;
+					id.Value=nCOUNT.ToString();
+				}
 				return nCOUNT.ToString();
 			}
 			catch (System.Exception ex)

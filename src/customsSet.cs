@@ -141,7 +141,7 @@ namespace telberix.Customs
 		}
 		/// <summary>
 		/// Returns false only for null or empty input. Otherwise it returns true once
-		/// delCustomsForm has been called, and does not report how that call went.
+		/// delCustomsForm has deleted the bill; a failed delete throws.
 		/// </summary>
 		public static bool DeleteBill(string billNumber)
 		{
@@ -917,8 +917,8 @@ namespace telberix.Customs
 				da.SelectCommand  = cmd;
 				// OleDb binds "?" parameters by position and ignores their names, so they must be
 				// added in the same order as in the SQL.
-				cmd.Parameters.Add("@g_name",OleDbType.Char,8).Value = entryLsit.g_name;
-				cmd.Parameters.Add("@code_t",OleDbType.Char,8).Value = entryLsit.code_t;
+				cmd.Parameters.Add("@g_name",OleDbType.Char).Value = entryLsit.g_name;
+				cmd.Parameters.Add("@code_t",OleDbType.Char).Value = entryLsit.code_t;
 				DataSet ds=new DataSet();
 				da.Fill (ds);
 				foreach (DataRow dr in ds.Tables[0].Rows)
@@ -934,8 +934,8 @@ namespace telberix.Customs
 				da=new OleDbDataAdapter ();
 				cmd=new OleDbCommand (strSql,conn);
 				da.SelectCommand  = cmd;
-				cmd.Parameters.Add("@g_name",OleDbType.Char,8).Value = entryLsit.g_name;
-				cmd.Parameters.Add("@code_t",OleDbType.Char,8).Value = entryLsit.code_t;
+				cmd.Parameters.Add("@g_name",OleDbType.Char).Value = entryLsit.g_name;
+				cmd.Parameters.Add("@code_t",OleDbType.Char).Value = entryLsit.code_t;
 				ds=new DataSet();
 				da.Fill (ds);
 				foreach (DataRow dr in ds.Tables[0].Rows)
@@ -1150,8 +1150,8 @@ namespace telberix.Customs
 				conn.ConnectionString=DBConnection.GetComplex();
 				conn.Open();
 				OleDbCommand cmd =new OleDbCommand (strSql,conn);
-				cmd.Parameters.Add("@CODE_T",OleDbType.Char,8).Value = codeT;
-				cmd.Parameters.Add("@CODE_S",OleDbType.Char,8).Value = codeS;
+				cmd.Parameters.Add("@CODE_T",OleDbType.Char).Value = codeT;
+				cmd.Parameters.Add("@CODE_S",OleDbType.Char).Value = codeS;
 				int row=(int)cmd.ExecuteScalar();
 				if(row>0)
 				{

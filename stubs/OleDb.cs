@@ -48,10 +48,33 @@ namespace System.Data.OleDb
 			sqlite.Open();
 		}
 
+		public OleDbTransaction BeginTransaction()
+		{
+			return new OleDbTransaction(sqlite.BeginTransaction());
+		}
+
+		/// <summary>
+		/// As OLE DB's does, closing rolls back a transaction that was not committed.
+		/// </summary>
 		public void Close()
 		{
 			if (sqlite != null)
 				sqlite.Close();
+		}
+	}
+
+	internal class OleDbTransaction
+	{
+		internal readonly SqliteTransaction sqlite;
+
+		internal OleDbTransaction(SqliteTransaction sqlite)
+		{
+			this.sqlite = sqlite;
+		}
+
+		public void Commit()
+		{
+			sqlite.Commit();
 		}
 	}
 
@@ -75,7 +98,7 @@ namespace System.Data.OleDb
 			return parameter;
 		}
 
-		public OleDbParameter Add(string parameterName, OleDbType oleDbType, int size)
+		public OleDbParameter Add(string parameterName, OleDbType oleDbType)
 		{
 			return AddWithValue(parameterName, null);
 		}
@@ -86,6 +109,7 @@ namespace System.Data.OleDb
 		public string CommandText { get; set; }
 		public CommandType CommandType { get; set; }
 		public OleDbConnection Connection { get; set; }
+		public OleDbTransaction Transaction { get; set; }
 		public OleDbParameterCollection Parameters { get; private set; }
 
 		public OleDbCommand()
@@ -104,6 +128,8 @@ namespace System.Data.OleDb
 		{
 			SqliteCommand command = new SqliteCommand(CommandText, Connection.sqlite);
 			command.CommandType = CommandType;
+			if (Transaction != null)
+				command.Transaction = Transaction.sqlite;
 			// Unnamed SQLite parameters bind in the order they are added, as OLE DB's do.
 			foreach (OleDbParameter parameter in Parameters.items)
 			{

@@ -42,5 +42,13 @@ namespace telberix.Customs.Tests
 			form.trade_mode = "0214";
 			Assert.AreEqual("不需要随附单据", new CheckCert(Conn, form).CheckNeedCert());
 		}
+
+		[Test]
+		public void ATradeModeThatCannotBeReadEndsTheCheckWithItsError()
+		{
+			Sql(Parameter, "DROP TABLE TRADE_MO");
+			clsCustomsFormSet form = DeclarationTests.Declaration("100000001", "I");
+			Assert.IsNotInstanceOf<System.NullReferenceException>(Assert.Catch(() => new CheckCert(Conn, form).CheckNeedCert()));
+		}
 	}
 }

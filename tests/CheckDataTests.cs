@@ -29,5 +29,17 @@ namespace telberix.Customs.Tests
 			Assert.AreEqual("2024-03-05", check.strCheckDateTime("2024/3/5"));
 			Assert.IsFalse(check.bError);
 		}
+
+		[Test]
+		public void EmptyForeignOrMissingDatesAndOversizedDecimalsAreCleared()
+		{
+			CheckData check = new CheckData();
+			foreach (string date in new[] { "", "２０２４/3/5", "2024/2/30", "2024/0/5", "2024/4/0" })
+			{
+				Assert.AreEqual("0000-00-00", check.strCheckDateTime(date), date);
+				Assert.IsTrue(check.bError, date);
+			}
+			Assert.AreEqual("0.00", check.CheckNumber("12345.678", 6, 2));
+		}
 	}
 }

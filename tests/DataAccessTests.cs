@@ -17,7 +17,15 @@ namespace telberix.Customs.Tests
 			Assert.AreEqual(4, DataAccess.GetTableByName("CURR", "Parameter").Rows.Count);
 			Assert.AreEqual(1, DataAccess.GetTableByName("company", "Company").Rows.Count);
 			Assert.AreEqual(2, DataAccess.GetTableByName("SH_USERPROMPT", "SqlServer").Rows.Count);
-			Assert.AreEqual(0, DataAccess.GetTableByName("NO_SUCH_TABLE", "Parameter").Rows.Count);
+		}
+
+		[Test]
+		public void FailedReadsAndStatementsReachTheCaller()
+		{
+			Assert.Catch(() => DataAccess.GetTableByName("NO_SUCH_TABLE", "Parameter"));
+			Assert.Catch(() => DataAccess.ExcProcess("CURR", "Parameter", "insert into NO_SUCH_TABLE values ('300')"));
+			Sql(Module60, "DROP TABLE DictColumnDec");
+			Assert.Catch(() => DataAccess.GetDictDesc());
 		}
 
 		[Test]

@@ -85,6 +85,27 @@ namespace telberix.Customs.Tests
 			clsCustomsFormSet noDatabase = new clsCustomsFormSet("Provider=SQLOLEDB;Data Source=missing.db");
 			Exception failed = Assert.Throws<Exception>(() => noDatabase.getCustomsForm("100000001"));
 			Assert.AreEqual("指定编号的单据不存在", failed.Message);
+			Assert.IsTrue(Declaration("100000001", "I").SetCustomsFormToDatabase());
+			Sql(Module60, "DROP TABLE FORM_LIST_REL");
+			Assert.Catch(() => new clsCustomsFormSet(Conn).getCustomsForm("100000001"));
+		}
+
+		[Test]
+		public void ABadLineLeavesTheStoredLinesAsTheyWere()
+		{
+			clsCustomsFormSet form = Declaration("100000001", "I");
+			Assert.IsTrue(form.SetCustomsFormListToDatabase());
+			((clsCustomsFormListSet)form.FormLists[1]).qty_1 = "三";
+			Assert.Throws<FormatException>(() => form.SetCustomsFormListToDatabase());
+			Assert.AreEqual(2L, Scalar(Module60, "select count(*) from FORM_LIST_REL"));
+		}
+
+		[Test]
+		public void ANewIdSkipsNumbersInUse()
+		{
+			Declaration("1", "I").SetCustomsFormToDatabase();
+			Declaration("3", "I").SetCustomsFormToDatabase();
+			Assert.AreEqual("4", new clsCustomsFormSet(Conn).GetMaxID());
 		}
 	}
 }

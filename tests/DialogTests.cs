@@ -245,6 +245,24 @@ namespace telberix.Customs.Tests
 		}
 
 		[Test]
+		public void ADictionaryThatCannotBeReadIsReported()
+		{
+			Sql(Parameter, "DROP TABLE TRANSAC");
+			Ui.Modal(DlgDict.OpenDlgDict, () =>
+			{
+				TreeView tree = Ui.Find<TreeView>(DlgDict.dlgDict, "treeView");
+				tree.SelectedNode = tree.Nodes[0].Nodes[3];
+				tree.SelectedNode = tree.Nodes[0].Nodes[0];
+				Assert.AreEqual(0, Ui.Find<ListView>(DlgDict.dlgDict, "listView").Items.Count);
+				Ui.Click(DlgDict.dlgDict, "button_Close");
+			});
+			CollectionAssert.AreEqual(new[] { "提示" }, Ui.Messages);
+			Sql(Module60, "DROP TABLE DictTableDec");
+			Ui.Modal(DlgDict.OpenDlgDict, () => { });
+			CollectionAssert.AreEqual(new[] { "提示" }, Ui.Messages);
+		}
+
+		[Test]
 		public void TheCodeTreeIsBuiltAnewAndThePageBoxWaitsForATable()
 		{
 			DataSetTreeView view = new DataSetTreeView();
