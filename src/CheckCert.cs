@@ -58,7 +58,7 @@ namespace telberix.Customs
 
         }
         /// <summary>
-        /// 21.20.00查看免许可证
+        /// 查看免许可证
         /// </summary>
         /// <returns></returns>
         private bool CheckTradeMo()
@@ -115,7 +115,7 @@ namespace telberix.Customs
             }
         }
         /// <summary>
-        /// 21.20.50.查询DISTRICT表
+        /// 查询DISTRICT表
         /// </summary>
         /// <returns></returns>
         private bool CheckDistrict()
@@ -154,7 +154,7 @@ namespace telberix.Customs
             }
         }
         /// <summary>
-        /// 21.20.00.查询COMPLEX表获取许可证列表CONTROL_MA
+        /// 查询COMPLEX表获取许可证列表CONTROL_MA
         ///  特殊商品的商品要用进出口口岸、进出口日期
         ///  配额许可证用贸易国别                            这两个都放到明细表的查询中；
         ///  出口退税检查出口商品是否是退税商品用近年退税率
@@ -208,7 +208,6 @@ namespace telberix.Customs
            
         }
         /// <summary>
-        /// 21.30.00
         /// 需要活着不需要许可证
         /// </summary>
         private void CheckNeedLicenses()
@@ -268,7 +267,7 @@ namespace telberix.Customs
             _allLicenses = FindSameString(_allLicenses, _allLicenses);
         }   
         /// <summary>
-        /// 21.30.40检查表体是否还有商品需要查询许可证
+        /// 检查表体是否还有商品需要查询许可证
         /// </summary>
         private void CheckEntryList()
         {
@@ -299,7 +298,7 @@ namespace telberix.Customs
         }
 
         /// <summary>
-        /// 21.30.60转换为汉字最终显示
+        /// 转换为汉字最终显示
         /// </summary>
         /// <returns></returns>
         private string TranslateCert()
@@ -351,7 +350,6 @@ namespace telberix.Customs
             }             
         }
         /// <summary>
-        /// 21.30.20 if usetn is null or
         /// 查看AREA_PRE的许可证使用范围 
         /// </summary>
         /// <returns></returns>
@@ -406,7 +404,7 @@ namespace telberix.Customs
             }
         }
         /// <summary>
-        /// 21.30.30.特殊商品确定是否需要限制清单管理
+        /// 特殊商品确定是否需要限制清单管理
         /// </summary>
         /// <returns></returns>
         private bool ChechSpecialc()
@@ -443,7 +441,7 @@ namespace telberix.Customs
             }
         }
         /// <summary>
-        /// 21.30.20检查是否超过配额
+        /// 检查是否超过配额
         /// </summary>
         /// <returns></returns>
         private bool ChechQuata()
@@ -506,8 +504,6 @@ namespace telberix.Customs
         }
         //总过程法
         /// <summary>
-        /// 21.0.00
-        /// 
         /// 1、entryhead
         /// 2、entrylist
         /// 查单证
@@ -529,7 +525,7 @@ namespace telberix.Customs
 
         }
         /// <summary>
-        /// 21.0.00查看随附单据
+        /// 查看随附单据
         /// </summary>
         /// <returns></returns>
         public string CheckNeedCert()
