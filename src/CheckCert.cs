@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Data.OleDb;
-using telberix.Customs;
 
 namespace telberix.Customs
 {
@@ -12,7 +11,6 @@ namespace telberix.Customs
     public class CheckCert
     {
         private string _connectionString;
-        private string _billNumber;
         private string _districtType;
         private bool _notLimitCode;
         private string _permitLicenses;
@@ -35,25 +33,25 @@ namespace telberix.Customs
         /// 判定库体各个地区代码监管方式，表头的商品号是否为空
         /// </summary>
         /// <returns></returns>
-        private bool CheckEntryHeadEmtry()
+        private bool CheckEntryHeadEmpty()
         {
-            bool emlTemp = true ;
+            bool result = true ;
             if (_entryHead.district_code == null || _entryHead.district_code == string.Empty  || _entryHead.trade_mode == null || _entryHead.trade_mode == string.Empty )
             {
-                emlTemp = false; return emlTemp;
+                result = false; return result;
             }
             else
             {
-                emlTemp = true ;
-                // Once any row has an empty or null code_t, the !emlTemp test keeps the result
+                result = true ;
+                // Once any row has an empty or null code_t, the !result test keeps the result
                 // false for all later rows.
                 for (int i = 0; i < _entryHead.FormLists.Count; i++)
                 {
                     _entryList = (clsCustomsFormListSet)_entryHead.FormLists[i];
-                    if (_entryList.code_t == string.Empty || _entryList.code_t == null || !emlTemp)
-                      emlTemp = false  ; else  emlTemp = true ;
+                    if (_entryList.code_t == string.Empty || _entryList.code_t == null || !result)
+                      result = false  ; else  result = true ;
                  }
-                return emlTemp;
+                return result;
             }
 
         }
@@ -63,9 +61,8 @@ namespace telberix.Customs
         /// <returns></returns>
         private bool CheckTradeMo()
         {
-            bool emlTemp = false;
             // CheckDistrict runs first because it sets _districtType, which picks the query text
-            // here and is later bound as DISTRICT_T in checkUseto.
+            // here and is later bound as DISTRICT_T in CheckUseTo.
             if (CheckDistrict())
                 _districtType = "1";
             else
@@ -100,7 +97,7 @@ namespace telberix.Customs
              
                 //-1 表示达到不能限定代码
                 _notLimitCode = false;
-                return emlTemp;
+                return false;
             }
             catch (Exception)
             {
@@ -120,7 +117,6 @@ namespace telberix.Customs
         /// <returns></returns>
         private bool CheckDistrict()
         {
-            bool emlTemp = false;
             OleDbConnection oConn = new OleDbConnection();
             try
             {
@@ -139,13 +135,13 @@ namespace telberix.Customs
                     // Only the first matching DISTRICT row counts; a missing row or a query error
                     // is treated as a district type that is not "1".
                     if (oRead["DISTRICT_T"].ToString() == "1") return true;
-                    else return emlTemp;
+                    else return false;
                 }
-                return emlTemp;
+                return false;
             }
             catch (Exception)
             {
-                return emlTemp;
+                return false;
             }
             finally
             {
@@ -163,7 +159,6 @@ namespace telberix.Customs
         /// <returns></returns>
         private bool CheckControlMa()
         {          
-            bool emlTemp = false;
             string sSQLStr = string.Empty;
             OleDbConnection oConn = new OleDbConnection();
             OleDbCommand oCmd;
@@ -193,7 +188,7 @@ namespace telberix.Customs
                     _needLicenses = oRead["CONTROL_MA"].ToString();
                     return true;
                 }
-                return emlTemp;
+                return false;
             }
             catch (Exception)
             {
@@ -212,14 +207,14 @@ namespace telberix.Customs
         /// </summary>
         private void CheckNeedLicenses()
         {
-            bool emlTemp = true;
+            bool unrestricted = true;
             // Each character of _needLicenses is one licence code, checked one at a time.
             for (int iCount = 0; iCount < _needLicenses.Length; iCount++)
             {
                 _checkLicenses = _needLicenses.Substring(iCount, 1);
-                // checkUseto may replace _checkLicenses with the DOCU_CO_MO value from AREA_PRE
+                // CheckUseTo may replace _checkLicenses with the DOCU_CO_MO value from AREA_PRE
                 // before the tests below look at it.
-                checkUseto();
+                CheckUseTo();
                 if (_checkLicenses != " ")
                 {
                     if (_checkLicenses == "S")
@@ -232,14 +227,14 @@ namespace telberix.Customs
                         }
                         else if (_checkLicenses == "O" && _entryHead.ie_flag == "E")
                         {
-                            if (ChechQuata())
-                                emlTemp = false;
+                            if (CheckQuota())
+                                unrestricted = false;
                         }
                     }
                     else
                     {
-                        if (ChechSpecialc())
-                            emlTemp = false;
+                        if (CheckSpecialc())
+                            unrestricted = false;
                     }
                     // A code is added only when it is not already in _totalLicenses, so the string
                     // has no repeated codes.
@@ -250,7 +245,7 @@ namespace telberix.Customs
                      {
                      // int.Parse throws on a code_t that is not numeric; nothing in this method
                      // catches that.
-                     if (emlTemp == true && _entryHead.ie_flag == "E" && int.Parse(_entryList.code_t) >= 7200000 && int.Parse(_entryList.code_t) <= 7400000 && _entryHead.trade_country =="502" )
+                     if (unrestricted && _entryHead.ie_flag == "E" && int.Parse(_entryList.code_t) >= 7200000 && int.Parse(_entryList.code_t) <= 7400000 && _entryHead.trade_country =="502" )
                          {   
                             _checkLicenses = "4";
                             if (_totalLicenses.IndexOf(_checkLicenses) < 0)
@@ -271,11 +266,9 @@ namespace telberix.Customs
         /// </summary>
         private void CheckEntryList()
         {
-            string strAll = "";
-            
             for (int iCount = 0; iCount < _entryHead.FormLists.Count; iCount++)
             {
-                // _entryList is a shared field; CheckControlMa, checkUseto and the quota checks
+                // _entryList is a shared field; CheckControlMa, CheckUseTo and the quota checks
                 // all read the current item through it.
                 _entryList = (clsCustomsFormListSet)_entryHead.FormLists[iCount];
                 //检查是否需要验证码
@@ -303,9 +296,8 @@ namespace telberix.Customs
         /// <returns></returns>
         private string TranslateCert()
         {
-            string emlTemp = string.Empty;
             string strLicenced = string.Empty;
-            string strCodeT = string.Empty;
+            string strCode = string.Empty;
             string sSQLStr = string.Empty;
             OleDbConnection oConn = new OleDbConnection();
             try
@@ -314,15 +306,15 @@ namespace telberix.Customs
                 oConn.Open();
                 // One LICENSED lookup is made for each code character, all on the same open
                 // connection.
-                for (int emlTemp1 = 0; emlTemp1 < _allLicenses.Length;  emlTemp1 ++)
+                for (int i = 0; i < _allLicenses.Length;  i ++)
                 {
-                    strCodeT = _allLicenses.Substring(emlTemp1, 1);
+                    strCode = _allLicenses.Substring(i, 1);
                     sSQLStr = "select DOCU_CODE,DOCU_NAME from LICENSED where DOCU_CODE=?";    
                     OleDbCommand oCmd = new OleDbCommand(sSQLStr, oConn);
-                    oCmd.Parameters.AddWithValue("?", strCodeT);
+                    oCmd.Parameters.AddWithValue("?", strCode);
                     OleDbDataReader oRead = oCmd.ExecuteReader();
                     while (oRead.Read())
-                         if (oRead["DOCU_CODE"].ToString() == strCodeT)
+                         if (oRead["DOCU_CODE"].ToString() == strCode)
                          {
                              // No newline is added before the first code found, whatever its
                              // position.
@@ -353,7 +345,7 @@ namespace telberix.Customs
         /// 查看AREA_PRE的许可证使用范围 
         /// </summary>
         /// <returns></returns>
-        private bool checkUseto()
+        private bool CheckUseTo()
         {
             string sSQLStr = string.Empty;
             OleDbConnection oConn = new OleDbConnection();
@@ -407,7 +399,7 @@ namespace telberix.Customs
         /// 特殊商品确定是否需要限制清单管理
         /// </summary>
         /// <returns></returns>
-        private bool ChechSpecialc()
+        private bool CheckSpecialc()
         {
             string sSQLStr = string.Empty;
             OleDbConnection oConn = new OleDbConnection();
@@ -444,7 +436,7 @@ namespace telberix.Customs
         /// 检查是否超过配额
         /// </summary>
         /// <returns></returns>
-        private bool ChechQuata()
+        private bool CheckQuota()
         {
             string sSQLStr = string.Empty ;
             OleDbConnection oConn = new OleDbConnection();
@@ -512,12 +504,10 @@ namespace telberix.Customs
         {
             // Validation failure returns the message text; any non-empty string from this method
             // stops CheckNeedCert.
-            if (!CheckEntryHeadEmtry())
+            if (!CheckEntryHeadEmpty())
                 return  "地区代码,监管方式,货主地区,各个表体商品号不能为空";
 
-            if (CheckTradeMo())
-            {               
-            }
+            CheckTradeMo();
             // The trade mode is controlled but lists no licence codes, so no documents are needed.
             if (_notLimitCode && _permitLicenses == string.Empty)
                 return "不需要随附单据";
@@ -530,16 +520,15 @@ namespace telberix.Customs
         /// <returns></returns>
         public string CheckNeedCert()
         {
-            string Temptt = "";
-            Temptt = CheckEntryHead();
+            string result = CheckEntryHead();
             //先检查表头
-            if (Temptt.Length > 0)
-                return Temptt;
+            if (result.Length > 0)
+                return result;
 
             CheckEntryList();
-            Temptt = TranslateCert();
-            if (Temptt.Length > 0)
-                return Temptt;
+            result = TranslateCert();
+            if (result.Length > 0)
+                return result;
             return "不需要随附单据";
         }
 
