@@ -40,7 +40,6 @@ namespace telberix.Customs
             int iMonth = 0;             //月
             int iYear = 0;                      //年
             string strTempNumber = string.Empty;
-            strTempNumber = string.Empty;
             string strTemp = string.Empty;          // 临时判断
             int iFlag = 0;                                      //判断参数
             int iCount = 0;                                     //判定特殊字符参数
@@ -285,14 +284,12 @@ namespace telberix.Customs
             // position plus 1.
             int DotLength = 0;          //小数点长度为小数长度加1
             int Length = strNumber.Length;  //数字字符长度
-            char cNumber;                       //临时取字符
             //先检查1否都是数字,如果不全是数字则变为o 再看考虑)了几个)., 如果多于1个小数点则设为0
             foreach (char c in strNumber)
             {
-                cNumber = c;
-                if (Char.IsNumber(cNumber) || cNumber.Equals('.'))
+                if (Char.IsNumber(c) || c.Equals('.'))
                 {
-                    if (cNumber.Equals('.'))
+                    if (c.Equals('.'))
                         DotLength++;
                 }
                 else
@@ -354,13 +351,11 @@ namespace telberix.Customs
         /// <returns></returns>
         private string GetFormLengthStr(string strNumber, int LittleLength)
         {
-            string sTemp = string.Empty;
             int iLen = strNumber.Length;
             // Returns zeros only, whatever the digits in strNumber are.
             if (iLen >= LittleLength)
                 return  new string('0',LittleLength);
-            sTemp = strNumber + new string('0', LittleLength - iLen);
-            return sTemp;
+            return strNumber + new string('0', LittleLength - iLen);
         }
 
         /// <summary>

@@ -190,13 +190,12 @@ namespace telberix.Customs {
         /// 处理任意SQL语句
         /// </summary>
         public static void ExcProcess(string tableName, string connectType, string sqlstring) {
-            DataTable DT = new DataTable();
-            MyCommand CmdText = new MyCommand(tableName, connectType);
+            MyCommand command = new MyCommand(tableName, connectType);
             try {
                 // The statement is run as given; tableName only selects which database to connect
                 // to.
                 OleDbDataAdapter.SelectCommand.CommandText = sqlstring;
-                OleDbDataAdapter.SelectCommand.Connection.ConnectionString = CmdText.GetConnectionString();
+                OleDbDataAdapter.SelectCommand.Connection.ConnectionString = command.GetConnectionString();
                 // ExecuteNonQuery needs an open connection, unlike Fill, so it is opened here
                 // explicitly.
                 OleDbDataAdapter.SelectCommand.Connection.Open();
@@ -256,8 +255,7 @@ namespace telberix.Customs {
             public string GetSqlText() {
                 // The table name is inserted into the statement unchanged, e.g. "DictTableDec"
                 // gives "SELECT * FROM DictTableDec".
-                string SqlText = "SELECT * FROM " + TablName;
-                return SqlText;
+                return "SELECT * FROM " + TablName;
             }
 
             /// <summary> 

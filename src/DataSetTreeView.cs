@@ -13,7 +13,6 @@ namespace telberix.Customs
 		private telberix.Customs.DictionaryEx dataSet;
 
 		public ChangTable ChangTable;
-        private DataTable currentTable;
 
 		/// <summary> 
 		/// 必需的设计器变量。

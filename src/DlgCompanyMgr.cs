@@ -71,7 +71,6 @@ namespace telberix.Customs
         /// </summary>
         private void InitData()
         {
-            comEdit = new DlgCompanyEdit();
             strConn = DBConnection.GetCompany();
             OleDbConnection dbConnection = new OleDbConnection();
             try
@@ -128,7 +127,6 @@ namespace telberix.Customs
             ClearThread = new Thread(new ThreadStart(ClearTable));
             ClearThread.IsBackground = true;
             ClearThread.Start();
-            return;
         }
 
         /// <summary>
@@ -293,7 +291,6 @@ namespace telberix.Customs
             // Uses the renamed columns, so it can only run after InitData. It starts at index 19,
             // which overlaps the last row InitData handles. It also sleeps 100 ms per row, so a
             // 1000-row table takes about 100 s.
-            comEdit = new DlgCompanyEdit();
             Thread.Sleep(100);
             for (int i = 19; i < dsCompany.Tables["company"].Rows.Count; i++)
             {
@@ -305,7 +302,6 @@ namespace telberix.Customs
                     dsCompany.Tables["company"].Rows[i]["企业类别"] = "";
                 Thread.Sleep(100);
             }
-            return;
         }
         /// <summary>
         /// 添加按钮
@@ -367,7 +363,7 @@ namespace telberix.Customs
                 }
             }
             //add
-            DataRow dr = dsCompany.Tables["company"].NewRow(); ;
+            DataRow dr = dsCompany.Tables["company"].NewRow();
             dr["海关编号"] = strTradeCo;
             dr["企业名称"] = strFullCo;
             dr["税务登记号"] = strTAXYRGNO;
@@ -469,7 +465,7 @@ namespace telberix.Customs
                 return;
             }
             //从DataView中获取编辑列的数据
-            DataRow dr = dvCompany.Table.NewRow();
+            DataRow dr;
             // The grid position maps to a row by reproducing the same filter with Table.Select.
             // Grid sorting is off (AllowSorting = false), so users cannot reorder the rows.
             if (strSelect.Equals(""))
@@ -510,8 +506,7 @@ namespace telberix.Customs
             }
             //从DataView中获取编辑列的数据
             DataRow[] drcs = dvCompany.Table.Select(strSelect, "", DataViewRowState.CurrentRows);
-            DataRow dr = dvCompany.Table.NewRow();
-            dr = drcs[dgCompany.CurrentRowIndex];
+            DataRow dr = drcs[dgCompany.CurrentRowIndex];
             strTradeCo = (string)dr["海关编号"];
             //从DataSet的基础表中删除相应的信息
             dsCompany.Tables["company"].Rows.Remove(dr);

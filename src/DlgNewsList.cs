@@ -32,7 +32,7 @@ namespace telberix.Customs
 		/// <summary>
 		/// Unread notices share this font, which is disposed with the dialog.
 		/// </summary>
-		private System.Drawing.Font boldFont=new Font("宋体", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(134)));
+		private System.Drawing.Font boldFont=new Font("宋体", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 134);
 		/// <summary>
 		/// 必需的设计器变量。
 		/// </summary>
@@ -54,7 +54,7 @@ namespace telberix.Customs
 			// List item i matches DefaultView row i because InitListView fills the list in view
 			// order.
 			for (int i=0;i<listView.Items.Count;i++)
-				if((listView.Items[i].SubItems[1].Text).Equals(strNewData))
+				if(listView.Items[i].SubItems[1].Text.Equals(strNewData))
 					DisplayContend(dataTable.DefaultView[i]);
 		}
 		public static void OpenDlgNewsList()
@@ -263,8 +263,7 @@ namespace telberix.Customs
 		{
 			try
 			{
-				string str=string.Empty;
-			    str=dataRowView[0].ToString()+"\n"+dataRowView[1].ToString()+"\n";				
+				string str=dataRowView[0].ToString()+"\n"+dataRowView[1].ToString()+"\n";				
 				richTextBox.Text=string.Empty;
 				richTextBox.Text=str;
 				if (!dataRowView[2].ToString().Equals("1"))
@@ -278,7 +277,6 @@ namespace telberix.Customs
 			}
 			catch(Exception error)
 			{
-				error.ToString();
 				MessageBox.Show(null, "公告显示失败：" + error.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}

@@ -60,7 +60,7 @@ namespace telberix.Customs
 				while(dataReader.Read())
 				{
 					strPortHead=dataReader["port_head"].ToString();		
-					tbPortHead.Text=strPortHead.ToString();	
+					tbPortHead.Text=strPortHead;	
 					
 				}			
 			}

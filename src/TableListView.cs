@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
@@ -301,7 +300,7 @@ namespace telberix.Customs
 			// Rows shown are the page's slice of the filtered view: page p covers indices
 			// (p-1)*300 up to p*300-1, stopped early at the view's count. For example, page 2 of
 			// 450 rows shows indices 300 to 449.
-			for(int i=System.Convert.ToInt32(DownCurrentPage.Value-1)*System.Convert.ToInt32(SetNumber);i<DownCurrentPage.Value*SetNumber&&i<table.DefaultView.Count;i++)
+			for(int i=System.Convert.ToInt32(DownCurrentPage.Value-1)*SetNumber;i<DownCurrentPage.Value*SetNumber&&i<table.DefaultView.Count;i++)
 			{
 				for(int j=0;j<table.Columns.Count;j++)
 				{
@@ -431,13 +430,5 @@ namespace telberix.Customs
 			if(table != null)
 				ShowRows();
 		}
-	}
-
-	/// <summary>
-	/// Entries is never initialised here, so it stays null until some other code assigns it.
-	/// </summary>
-	class SharedCache
-	{
-		internal static Hashtable Entries;
 	}
 }

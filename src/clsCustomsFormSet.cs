@@ -573,9 +573,8 @@ namespace telberix.Customs
 			
 			//如果报关单中的预录入号存在，先检查是否与当前的报关单的类型相同
 			string strSqlQuery=" select pre_entry_id,ie_flag from form_head_rel where pre_entry_id ='"+GlobalFunc.getSqlString(pre_entry_id)+"'";
-			string strSqlUpdate="";
 			//更新报关单表头
-			strSqlUpdate="update form_head_rel set ";
+			string strSqlUpdate="update form_head_rel set ";
 			strSqlUpdate+="base_id = '"+GlobalFunc.getSqlString(base_id)+"'";
 			strSqlUpdate+=",base_date = '"+GlobalFunc.getSqlString(base_date)+"'";
 			strSqlUpdate+=",base_mark = '"+GlobalFunc.getSqlString(base_mark)+"'";
@@ -1141,14 +1140,13 @@ namespace telberix.Customs
 		/// </summary>
 		public string getValue(object obj)
 		{
-			string strVal="";
 			if (obj == null) 
 			{
-				return strVal;
+				return "";
 			}
 			else if( obj == System.DBNull.Value)
 			{
-				return strVal;
+				return "";
 			}
 			return obj.ToString();
 		}
@@ -1189,7 +1187,7 @@ namespace telberix.Customs
 				OleDbCommand cmd=new OleDbCommand(strSql,conn);
 				// The cast expects ExecuteScalar to return an int; another numeric type throws
 				// InvalidCastException.
-				int nCOUNT=((int)cmd.ExecuteScalar());
+				int nCOUNT=(int)cmd.ExecuteScalar();
 				nCOUNT++;
 				// After a deletion the count plus one can already be in use.
 				cmd=new OleDbCommand("select count(*) from FORM_HEAD_REL where pre_entry_id=?",conn);

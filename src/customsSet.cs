@@ -32,8 +32,7 @@ namespace telberix.Customs
 		{
 			if(quantity==null || quantity==string.Empty)
 			{
-				quantity = "0.000";
-				return quantity;
+				return "0.000";
 			}
 			else
 			{				
@@ -68,8 +67,7 @@ namespace telberix.Customs
 		{
 			if(price==null || price==string.Empty)
 			{
-				price = "0.0000";
-				return price;
+				return "0.0000";
 			}
 			else
 			{				
@@ -107,8 +105,7 @@ namespace telberix.Customs
 		{
 			if(totalPrice==null || totalPrice==string.Empty)
 			{
-				totalPrice = "0.00";
-				return totalPrice;
+				return "0.00";
 			}
 			else
 			{				
@@ -134,10 +131,7 @@ namespace telberix.Customs
 		}
 		public static string GetConfigSQLConnection()
 		{
-			string roomInfo;				
-			roomInfo =DBConnection.GetSqlConn();
-			 
-			return roomInfo;
+			return DBConnection.GetSqlConn();
 		}
 		/// <summary>
 		/// Returns false only for null or empty input. Otherwise it returns true once
@@ -453,10 +447,8 @@ namespace telberix.Customs
 		/// </summary>
 		public static bool CheckCode(string inputCode,int nType)
 		{			
-			string inputCodes=string.Empty;			
 			string strSql=string.Empty;
-			inputCodes=inputCode;
-			if(inputCodes==null || inputCodes==string.Empty)
+			if(inputCode==null || inputCode==string.Empty)
 				return true;
 			// This value is replaced by the switch for every nType listed there.
 			strSql=DBConnection.GetParameter(); 
@@ -528,14 +520,14 @@ namespace telberix.Customs
 				conn.ConnectionString=DBConnection.GetParameter();
 				conn.Open();
 				OleDbDataAdapter da=new OleDbDataAdapter (strSql,conn);
-				da.SelectCommand.Parameters.AddWithValue("@code", inputCodes);
+				da.SelectCommand.Parameters.AddWithValue("@code", inputCode);
 				DataSet ds=new DataSet();
 				da.Fill (ds);
 				// The first column must equal the input exactly after getCorrectValue. A row that
 				// matches the query but differs in this form does not count.
 				foreach (DataRow dr in ds.Tables[0].Rows)
 				{	
-					if( GlobalFunc.getCorrectValue(dr[0].ToString())== inputCodes)
+					if( GlobalFunc.getCorrectValue(dr[0].ToString())== inputCode)
 						return true;
 				}
 				return false;
@@ -557,7 +549,6 @@ namespace telberix.Customs
 		/// </summary>
 		public static string GetComboBoxName(string inputCode,int nType)
 		{
-			string returnValue=string.Empty;
 			string outputCode=string.Empty;
 			string outputName=string.Empty;
 			string strSql=string.Empty;
@@ -994,7 +985,7 @@ namespace telberix.Customs
 			{
 				Keychaor = 0;
 			}
-			else if( keya>= '\0' && keya <= (char)128)
+			else if( keya>= '\0' && keya <= 128)
 			{
 				Keychaor = 2;
 			}
@@ -1067,7 +1058,6 @@ namespace telberix.Customs
 					cmd.Connection = conn;
 					OleDbDataReader reader = cmd.ExecuteReader();
 					cbxDest.Items.Clear();				
-					string ty = String.Empty;
 					while(reader.Read())
 					{
 						originalCode = reader[0].ToString();
@@ -1165,7 +1155,7 @@ namespace telberix.Customs
 				return true;
 			}
 			finally
-{
+			{
 				if(conn.State==ConnectionState.Open) conn.Close ();
 			}			
 		}
@@ -1214,8 +1204,7 @@ namespace telberix.Customs
 			}
 			string _code = "";
 			string _name = "";
-			int _inttem = strSource.Length;
-			if(strSource.LastIndexOf(")")!= _inttem-1)
+			if(strSource.LastIndexOf(")")!= strSource.Length-1)
 			{
 				_name = strSource;
 				_code="";
