@@ -408,16 +408,16 @@ namespace telberix.Customs
 				conn.Open();
 				OleDbCommand cmd=new OleDbCommand(strSqlQuery,conn);
 				OleDbDataReader dataReader=cmd.ExecuteReader();
-				clsCustomsContainerSet clsCCM;
+				clsCustomsContainerSet container;
 				while(dataReader.Read())
 				{
-					clsCCM=new clsCustomsContainerSet();
-					clsCCM.pre_entry_id = this.getValue(dataReader["pre_entry_id"]);
-					clsCCM.Order_no = this.getValue(dataReader["Order_no"]);
-					clsCCM.Container_no = this.getValue(dataReader["Container_no"]);
-					clsCCM.Container_wt = this.getValue(dataReader["Container_wt"]);
-					clsCCM.Container_model = this.getValue(dataReader["Container_model"]);
-					ContainerList.Add(clsCCM);
+					container=new clsCustomsContainerSet();
+					container.pre_entry_id = this.getValue(dataReader["pre_entry_id"]);
+					container.Order_no = this.getValue(dataReader["Order_no"]);
+					container.Container_no = this.getValue(dataReader["Container_no"]);
+					container.Container_wt = this.getValue(dataReader["Container_wt"]);
+					container.Container_model = this.getValue(dataReader["Container_model"]);
+					ContainerList.Add(container);
 				}
 				dataReader.Close();	
 			}
@@ -454,59 +454,59 @@ namespace telberix.Customs
 				conn.Open();
 				OleDbCommand cmd=new OleDbCommand(strSqlQuery,conn);
 				OleDbDataReader dataReader=cmd.ExecuteReader();
-				clsCustomsFormListSet clsCFSD;
+				clsCustomsFormListSet entryList;
 				while(dataReader.Read())
 				{
-					clsCFSD=new clsCustomsFormListSet();
-					clsCFSD.pre_entry_id = this.getValue(dataReader["pre_entry_id"]);
-					clsCFSD.g_no = this.getValue(dataReader["g_no"]);
-					clsCFSD.code_t = this.getValue(dataReader["code_t"]);
-					clsCFSD.code_s = this.getValue(dataReader["code_s"]);
-					clsCFSD.g_name = this.getValue(dataReader["g_name"]);
-					clsCFSD.g_model = this.getValue(dataReader["g_model"]);
-					clsCFSD.origin_country = this.getValue(dataReader["origin_country"]);
-					clsCFSD.contr_item = this.getValue(dataReader["contr_item"]); 
-					clsCFSD.qty_1 = this.getValue(dataReader["qty_1"]);
-					clsCFSD.g_unit = this.getValue(dataReader["g_unit"]);
-					clsCFSD.factor = this.getValue(dataReader["factor"]);
-					clsCFSD.unit_1 = this.getValue(dataReader["unit_1"]); 
-					clsCFSD.qty_conv = this.getValue(dataReader["qty_conv"]);
-					clsCFSD.qty_2 = this.getValue(dataReader["qty_2"]); 
-					clsCFSD.unit_2 = this.getValue(dataReader["unit_2"]);
-					clsCFSD.decl_price = this.getValue(dataReader["decl_price"]); 
-					clsCFSD.trade_curr = this.getValue(dataReader["trade_curr"]);
-					clsCFSD.trade_total = this.getValue(dataReader["trade_total"]); 
-					clsCFSD.rmb_price = this.getValue(dataReader["rmb_price"]);
-					clsCFSD.usd_price = this.getValue(dataReader["usd_price"]); 
-					clsCFSD.use_to = this.getValue(dataReader["use_to"]);
-					clsCFSD.duty_value = this.getValue(dataReader["duty_value"]); 
-					clsCFSD.g_process_mark = this.getValue(dataReader["g_process_mark"]);
-					clsCFSD.work_usd = this.getValue(dataReader["work_usd"]); 
-					clsCFSD.class_mark = this.getValue(dataReader["class_mark"]);
-					clsCFSD.duty_mode = this.getValue(dataReader["duty_mode"]); 
-					clsCFSD.tax_type = this.getValue(dataReader["tax_type"]);
-					clsCFSD.car_type = this.getValue(dataReader["car_type"]); 
-					clsCFSD.duty_rate = this.getValue(dataReader["duty_rate"]);
-					clsCFSD.real_duty = this.getValue(dataReader["real_duty"]); 
-					clsCFSD.tax_rate = this.getValue(dataReader["tax_rate"]);
-					clsCFSD.real_tax = this.getValue(dataReader["real_tax"]); 
-					clsCFSD.reg_rate = this.getValue(dataReader["reg_rate"]);
-					clsCFSD.real_reg = this.getValue(dataReader["real_reg"]); 
-					clsCFSD.real_car = this.getValue(dataReader["real_car"]);
-					clsCFSD.duty_cut = this.getValue(dataReader["duty_cut"]); 
-					clsCFSD.d_rate = this.getValue(dataReader["d_rate"]);
-					clsCFSD.tax_cut = this.getValue(dataReader["tax_cut"]); 
-					clsCFSD.t_rate = this.getValue(dataReader["t_rate"]);
-					clsCFSD.reg_cut = this.getValue(dataReader["reg_cut"]); 
-					clsCFSD.r_rate = this.getValue(dataReader["r_rate"]);
-					clsCFSD.car_cut = this.getValue(dataReader["car_cut"]); 
-					clsCFSD.spec_tax = this.getValue(dataReader["spec_tax"]);
-					clsCFSD.entry_group = this.getValue(dataReader["entry_group"]); 
-					clsCFSD.username = this.getValue(dataReader["username"]);
-					clsCFSD.create_date = this.getValue(dataReader["create_date"]);
-					clsCFSD.Prdt_no = this.getValue(dataReader["Prdt_no"]); 
-					clsCFSD.Goods_id = this.getValue(dataReader["Goods_id"]); 
-					FormLists.Add(clsCFSD);
+					entryList=new clsCustomsFormListSet();
+					entryList.pre_entry_id = this.getValue(dataReader["pre_entry_id"]);
+					entryList.g_no = this.getValue(dataReader["g_no"]);
+					entryList.code_t = this.getValue(dataReader["code_t"]);
+					entryList.code_s = this.getValue(dataReader["code_s"]);
+					entryList.g_name = this.getValue(dataReader["g_name"]);
+					entryList.g_model = this.getValue(dataReader["g_model"]);
+					entryList.origin_country = this.getValue(dataReader["origin_country"]);
+					entryList.contr_item = this.getValue(dataReader["contr_item"]); 
+					entryList.qty_1 = this.getValue(dataReader["qty_1"]);
+					entryList.g_unit = this.getValue(dataReader["g_unit"]);
+					entryList.factor = this.getValue(dataReader["factor"]);
+					entryList.unit_1 = this.getValue(dataReader["unit_1"]); 
+					entryList.qty_conv = this.getValue(dataReader["qty_conv"]);
+					entryList.qty_2 = this.getValue(dataReader["qty_2"]); 
+					entryList.unit_2 = this.getValue(dataReader["unit_2"]);
+					entryList.decl_price = this.getValue(dataReader["decl_price"]); 
+					entryList.trade_curr = this.getValue(dataReader["trade_curr"]);
+					entryList.trade_total = this.getValue(dataReader["trade_total"]); 
+					entryList.rmb_price = this.getValue(dataReader["rmb_price"]);
+					entryList.usd_price = this.getValue(dataReader["usd_price"]); 
+					entryList.use_to = this.getValue(dataReader["use_to"]);
+					entryList.duty_value = this.getValue(dataReader["duty_value"]); 
+					entryList.g_process_mark = this.getValue(dataReader["g_process_mark"]);
+					entryList.work_usd = this.getValue(dataReader["work_usd"]); 
+					entryList.class_mark = this.getValue(dataReader["class_mark"]);
+					entryList.duty_mode = this.getValue(dataReader["duty_mode"]); 
+					entryList.tax_type = this.getValue(dataReader["tax_type"]);
+					entryList.car_type = this.getValue(dataReader["car_type"]); 
+					entryList.duty_rate = this.getValue(dataReader["duty_rate"]);
+					entryList.real_duty = this.getValue(dataReader["real_duty"]); 
+					entryList.tax_rate = this.getValue(dataReader["tax_rate"]);
+					entryList.real_tax = this.getValue(dataReader["real_tax"]); 
+					entryList.reg_rate = this.getValue(dataReader["reg_rate"]);
+					entryList.real_reg = this.getValue(dataReader["real_reg"]); 
+					entryList.real_car = this.getValue(dataReader["real_car"]);
+					entryList.duty_cut = this.getValue(dataReader["duty_cut"]); 
+					entryList.d_rate = this.getValue(dataReader["d_rate"]);
+					entryList.tax_cut = this.getValue(dataReader["tax_cut"]); 
+					entryList.t_rate = this.getValue(dataReader["t_rate"]);
+					entryList.reg_cut = this.getValue(dataReader["reg_cut"]); 
+					entryList.r_rate = this.getValue(dataReader["r_rate"]);
+					entryList.car_cut = this.getValue(dataReader["car_cut"]); 
+					entryList.spec_tax = this.getValue(dataReader["spec_tax"]);
+					entryList.entry_group = this.getValue(dataReader["entry_group"]); 
+					entryList.username = this.getValue(dataReader["username"]);
+					entryList.create_date = this.getValue(dataReader["create_date"]);
+					entryList.Prdt_no = this.getValue(dataReader["Prdt_no"]); 
+					entryList.Goods_id = this.getValue(dataReader["Goods_id"]); 
+					FormLists.Add(entryList);
 				}
 				dataReader.Close();
 			}
@@ -541,15 +541,15 @@ namespace telberix.Customs
 				conn.Open();
 				OleDbCommand cmd=new OleDbCommand(strSqlQuery,conn);
 				OleDbDataReader dataReader=cmd.ExecuteReader();
-				clsCustomsFormCertificatesSet clsCFCD;
+				clsCustomsFormCertificatesSet certificate;
 				while(dataReader.Read())
 				{
-					clsCFCD=new clsCustomsFormCertificatesSet();
-					clsCFCD.pre_entry_id = this.getValue(dataReader["pre_entry_id"]);
-					clsCFCD.Order_no = this.getValue(dataReader["Order_no"]);
-					clsCFCD.Docu_code = this.getValue(dataReader["Docu_code"]);
-					clsCFCD.Cert_code = this.getValue(dataReader["Cert_code"]);
-					Certificates.Add(clsCFCD);
+					certificate=new clsCustomsFormCertificatesSet();
+					certificate.pre_entry_id = this.getValue(dataReader["pre_entry_id"]);
+					certificate.Order_no = this.getValue(dataReader["Order_no"]);
+					certificate.Docu_code = this.getValue(dataReader["Docu_code"]);
+					certificate.Cert_code = this.getValue(dataReader["Cert_code"]);
+					Certificates.Add(certificate);
 				}
 				dataReader.Close();
 			}
@@ -832,64 +832,64 @@ namespace telberix.Customs
 				OleDbCommand cmd=new OleDbCommand(strResultSql,conn);
 				cmd.Transaction=conn.BeginTransaction();
 				cmd.ExecuteNonQuery();
-				clsCustomsFormListSet clsClsCFS;
+				clsCustomsFormListSet entryList;
 
 				for(int i=0;i<FormLists.Count;i++)
 				{
-					clsClsCFS = (clsCustomsFormListSet)FormLists[i];
+					entryList = (clsCustomsFormListSet)FormLists[i];
 					strResultSql="insert into FORM_LIST_REL(pre_entry_id, g_no, code_t, code_s, g_name, g_model, origin_country, contr_item, qty_1, g_unit, factor, unit_1, qty_conv, qty_2, unit_2, decl_price, trade_curr, trade_total, rmb_price, usd_price, use_to, duty_value, g_process_mark, work_usd, class_mark, duty_mode, tax_type, car_type, duty_rate, real_duty, tax_rate, real_tax, reg_rate, real_reg, real_car, duty_cut, d_rate, tax_cut, t_rate, reg_cut, r_rate, car_cut, spec_tax, entry_group, username, create_date, Prdt_no, Goods_id)values(";
 					// Every line is written under this object's pre_entry_id, not the pre_entry_id
 					// held by the line itself.
 					strResultSql+="'"+GlobalFunc.getSqlString(pre_entry_id)+"'";
 					// g_no and the quantity, price and tax columns are numeric and go through
 					// PreIntString; a bad value throws partway through the loop.
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.g_no));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.code_t)+"'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.code_s) + "'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.g_name) + "'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.g_model) + "'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.origin_country) + "'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.contr_item));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.qty_1));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.g_unit) + "'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.factor));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.unit_1) + "'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.qty_conv));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.qty_2));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.unit_2) + "'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.decl_price));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.trade_curr) + "'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.trade_total));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.rmb_price));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.usd_price));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.use_to) + "'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.duty_value));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.g_process_mark) + "'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.work_usd));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.class_mark) + "'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.duty_mode) + "'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.tax_type) + "'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.car_type) + "'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.duty_rate));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.real_duty));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.tax_rate));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.real_tax));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.reg_rate));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.real_reg));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.real_car));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.duty_cut));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.d_rate));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.tax_cut));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.t_rate));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.reg_cut));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.r_rate));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.car_cut));
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.spec_tax));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.entry_group) + "'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.username) + "'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.create_date) + "'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.Prdt_no) + "'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.Goods_id) + "')";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.g_no));
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.code_t)+"'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.code_s) + "'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.g_name) + "'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.g_model) + "'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.origin_country) + "'";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.contr_item));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.qty_1));
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.g_unit) + "'";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.factor));
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.unit_1) + "'";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.qty_conv));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.qty_2));
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.unit_2) + "'";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.decl_price));
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.trade_curr) + "'";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.trade_total));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.rmb_price));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.usd_price));
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.use_to) + "'";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.duty_value));
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.g_process_mark) + "'";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.work_usd));
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.class_mark) + "'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.duty_mode) + "'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.tax_type) + "'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.car_type) + "'";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.duty_rate));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.real_duty));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.tax_rate));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.real_tax));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.reg_rate));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.real_reg));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.real_car));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.duty_cut));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.d_rate));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.tax_cut));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.t_rate));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.reg_cut));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.r_rate));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.car_cut));
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(entryList.spec_tax));
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.entry_group) + "'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.username) + "'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.create_date) + "'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.Prdt_no) + "'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(entryList.Goods_id) + "')";
 					cmd.CommandText=strResultSql;
 					cmd.ExecuteNonQuery();
 				}
@@ -923,19 +923,19 @@ namespace telberix.Customs
 				OleDbCommand cmd=new OleDbCommand(strResultSql,conn);
 				cmd.Transaction=conn.BeginTransaction();
 				cmd.ExecuteNonQuery();
-				clsCustomsContainerSet clsClsCFS;
+				clsCustomsContainerSet container;
 
 				for(int i=0;i<ContainerList.Count;i++)
 				{
-					clsClsCFS = (clsCustomsContainerSet)ContainerList[i];
+					container = (clsCustomsContainerSet)ContainerList[i];
 					strResultSql="	insert into Container_Number(pre_entry_id,Order_no,Container_no, Container_wt,Container_model )values(";
 					// Containers are written under this object's pre_entry_id, whatever the item
 					// holds.
 					strResultSql+="'"+GlobalFunc.getSqlString(pre_entry_id)+"'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.Order_no));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.Container_no)+"'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsClsCFS.Container_wt));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsClsCFS.Container_model) + "')";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(container.Order_no));
+					strResultSql+=",'"+GlobalFunc.getSqlString(container.Container_no)+"'";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(container.Container_wt));
+					strResultSql+=",'"+GlobalFunc.getSqlString(container.Container_model) + "')";
 					cmd.CommandText=strResultSql;
 					cmd.ExecuteNonQuery();
 				}
@@ -968,17 +968,17 @@ namespace telberix.Customs
 				OleDbCommand cmd=new OleDbCommand(strResultSql,conn);
 				cmd.Transaction=conn.BeginTransaction();
 				cmd.ExecuteNonQuery();
-				clsCustomsFormCertificatesSet clsCFS;
+				clsCustomsFormCertificatesSet certificate;
 				for(int i=0;i<Certificates.Count;i++)
 				{
-					clsCFS = (clsCustomsFormCertificatesSet)Certificates[i];
+					certificate = (clsCustomsFormCertificatesSet)Certificates[i];
 					strResultSql="	insert into FORM_CERTIFICATE(pre_entry_id,Order_no, Docu_code, Cert_code )values(";
 					// Certificates are written under this object's pre_entry_id, whatever the item
 					// holds.
 					strResultSql+="'"+GlobalFunc.getSqlString(pre_entry_id)+"'";
-					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(clsCFS.Order_no));
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsCFS.Docu_code)+"'";
-					strResultSql+=",'"+GlobalFunc.getSqlString(clsCFS.Cert_code) + "')";
+					strResultSql+="," + GlobalFunc.getSqlString(this.PreIntString(certificate.Order_no));
+					strResultSql+=",'"+GlobalFunc.getSqlString(certificate.Docu_code)+"'";
+					strResultSql+=",'"+GlobalFunc.getSqlString(certificate.Cert_code) + "')";
 					cmd.CommandText=strResultSql;
 					cmd.ExecuteNonQuery();
 				}
@@ -1187,17 +1187,17 @@ namespace telberix.Customs
 				OleDbCommand cmd=new OleDbCommand(strSql,conn);
 				// The cast expects ExecuteScalar to return an int; another numeric type throws
 				// InvalidCastException.
-				int nCOUNT=(int)cmd.ExecuteScalar();
-				nCOUNT++;
+				int nCount=(int)cmd.ExecuteScalar();
+				nCount++;
 				// After a deletion the count plus one can already be in use.
 				cmd=new OleDbCommand("select count(*) from FORM_HEAD_REL where pre_entry_id=?",conn);
-				OleDbParameter id=cmd.Parameters.AddWithValue("?", nCOUNT.ToString());
+				OleDbParameter id=cmd.Parameters.AddWithValue("?", nCount.ToString());
 				while((int)cmd.ExecuteScalar()>0)
 				{
-					nCOUNT++;
-					id.Value=nCOUNT.ToString();
+					nCount++;
+					id.Value=nCount.ToString();
 				}
-				return nCOUNT.ToString();
+				return nCount.ToString();
 			}
 			catch (System.Exception ex)
 			{

@@ -163,7 +163,7 @@ namespace telberix.Customs
 			}
 			else
 			{
-				string oldCChar=string.Empty;
+				string channel=string.Empty;
 				string returnstr="0";
 				OleDbConnection conn = new OleDbConnection();			
 				try
@@ -177,8 +177,8 @@ namespace telberix.Customs
 					da.Fill (ds);
 					foreach (DataRow dr in ds.Tables[0].Rows)
 					{	
-						oldCChar = GlobalFunc.getCorrectValue(dr[0].ToString()).ToUpper();
-						if(oldCChar == "F" || oldCChar=="G" || oldCChar == "B" || oldCChar == "R")
+						channel = GlobalFunc.getCorrectValue(dr[0].ToString()).ToUpper();
+						if(channel == "F" || channel=="G" || channel == "B" || channel == "R")
 						{
 							returnstr="1";
 							break;
@@ -209,7 +209,7 @@ namespace telberix.Customs
 			}
 			else
 			{
-				string oldCChar=string.Empty;
+				string status=string.Empty;
 				OleDbConnection conn = new OleDbConnection();			
 				try
 				{
@@ -223,8 +223,8 @@ namespace telberix.Customs
 					// The loop returns on its first pass, so any later rows are never examined.
 					foreach (DataRow dr in ds.Tables[0].Rows)
 					{	
-						oldCChar = GlobalFunc.getCorrectValue(dr[0].ToString());
-						if(oldCChar == "E" || oldCChar == "0" || oldCChar == "1" || oldCChar == string.Empty || oldCChar=="6")
+						status = GlobalFunc.getCorrectValue(dr[0].ToString());
+						if(status == "E" || status == "0" || status == "1" || status == string.Empty || status=="6")
 						{
 							return true;		
 						}
@@ -660,7 +660,7 @@ namespace telberix.Customs
 			string strSql=string.Empty;		
 			string tempCode=string.Empty;
 			string tempName=string.Empty;
-			string strWhere=DBConnection.GetParameter(); 
+			string connString=DBConnection.GetParameter(); 
 			
 			switch(nType)
 			{
@@ -723,13 +723,13 @@ namespace telberix.Customs
 					break;
 				case 18://查询收发货人
 					strSql="select TRADE_CO,FULL_CO from Company";
-					strWhere=DBConnection.GetCompany();
+					connString=DBConnection.GetCompany();
 					break;
 			}
 			OleDbConnection conn = new OleDbConnection();			
 			try
 			{
-				conn.ConnectionString=strWhere;
+				conn.ConnectionString=connString;
 				conn.Open();
 				OleDbDataAdapter da=new OleDbDataAdapter (strSql,conn);
 				DataSet ds=new DataSet();
@@ -893,10 +893,10 @@ namespace telberix.Customs
 		/// It returns "1" if the item is null, either field is empty, the pair is not found, or an
 		/// error occurs.
 		/// </summary>
-		public static string GetClassMark(clsCustomsFormListSet entryLsit)
+		public static string GetClassMark(clsCustomsFormListSet entryList)
 		{
-			if(entryLsit==null) return "1";
-			if(entryLsit.g_name==string.Empty ||  entryLsit.code_t==string.Empty ) return "1";			
+			if(entryList==null) return "1";
+			if(entryList.g_name==string.Empty ||  entryList.code_t==string.Empty ) return "1";			
 			OleDbConnection conn = new OleDbConnection();			
 			try
 			{
@@ -908,8 +908,8 @@ namespace telberix.Customs
 				da.SelectCommand  = cmd;
 				// OleDb binds "?" parameters by position and ignores their names, so they must be
 				// added in the same order as in the SQL.
-				cmd.Parameters.Add("@g_name",OleDbType.Char).Value = entryLsit.g_name;
-				cmd.Parameters.Add("@code_t",OleDbType.Char).Value = entryLsit.code_t;
+				cmd.Parameters.Add("@g_name",OleDbType.Char).Value = entryList.g_name;
+				cmd.Parameters.Add("@code_t",OleDbType.Char).Value = entryList.code_t;
 				DataSet ds=new DataSet();
 				da.Fill (ds);
 				foreach (DataRow dr in ds.Tables[0].Rows)
@@ -925,8 +925,8 @@ namespace telberix.Customs
 				da=new OleDbDataAdapter ();
 				cmd=new OleDbCommand (strSql,conn);
 				da.SelectCommand  = cmd;
-				cmd.Parameters.Add("@g_name",OleDbType.Char).Value = entryLsit.g_name;
-				cmd.Parameters.Add("@code_t",OleDbType.Char).Value = entryLsit.code_t;
+				cmd.Parameters.Add("@g_name",OleDbType.Char).Value = entryList.g_name;
+				cmd.Parameters.Add("@code_t",OleDbType.Char).Value = entryList.code_t;
 				ds=new DataSet();
 				da.Fill (ds);
 				foreach (DataRow dr in ds.Tables[0].Rows)
@@ -960,14 +960,14 @@ namespace telberix.Customs
 			string strWhere)
 		{
 			if(cbxDest.DroppedDown) return 1;
-			string Keystr = cbxDest.Text;
-			Keystr = Keystr.Trim();
-			int keylen = Keystr.Length;
+			string keyText = cbxDest.Text;
+			keyText = keyText.Trim();
+			int keylen = keyText.Length;
 			if(keylen > 0)
 			{
-				int ler = Keystr.IndexOf(")");
-				int ggg = Keystr.IndexOf("(");
-				if(ler > 0 && ggg > 0)
+				int rightIndex = keyText.IndexOf(")");
+				int leftIndex = keyText.IndexOf("(");
+				if(rightIndex > 0 && leftIndex > 0)
 				{
 					return 1;
 				}
@@ -976,46 +976,46 @@ namespace telberix.Customs
 			{
 				return 1;
 			}
-			int Keychaor = 0; // 0 为数字 1 为汉字 2 为英文
+			int keyType = 0; // 0 为数字 1 为汉字 2 为英文
 			// The first character picks the column: a digit does a prefix search on the code, a
 			// character up to 128 does a contains search on the English name, and anything else
 			// does a contains search on the Chinese name.
-			char keya = Keystr[0];
-			if(( keya>= '0'&& keya <= '9') )
+			char firstChar = keyText[0];
+			if(( firstChar>= '0'&& firstChar <= '9') )
 			{
-				Keychaor = 0;
+				keyType = 0;
 			}
-			else if( keya>= '\0' && keya <= 128)
+			else if( firstChar>= '\0' && firstChar <= 128)
 			{
-				Keychaor = 2;
+				keyType = 2;
 			}
 			else
 			{
-				Keychaor = 1;
+				keyType = 1;
 			} 
 			strWhere = strWhere.Trim();
 
 			string strQuery = "";
 			string keyPattern = "";
-			switch (Keychaor)
+			switch (keyType)
 			{
 				case 0 :
 					strQuery = "Select "+strCodeField+","+strCnNameField+
 						" From "+strTableName+" where "+
 						strCodeField+" like ? ";
-					keyPattern = Keystr + "%";
+					keyPattern = keyText + "%";
 					break;
 				case 1 :
 					strQuery = "Select "+strCodeField+","+strCnNameField+
 						" From "+strTableName+" where "+
 						strCnNameField+" like ? ";
-					keyPattern = "%" + Keystr + "%";
+					keyPattern = "%" + keyText + "%";
 					break;
 				default :
 					strQuery = "Select "+strCodeField+","+strCnNameField+
 						" From "+strTableName+" where "+
 						strEnNameField+" like ? ";
-					keyPattern = "%" + Keystr + "%";
+					keyPattern = "%" + keyText + "%";
 					break;
 			}
 
@@ -1083,13 +1083,13 @@ namespace telberix.Customs
 				// No match clears the text and returns 0. Exactly one match fills the text and
 				// returns 1. Several matches open the list with the first entry selected and
 				// return 0.
-				int toa = cbxDest.Items.Count;
-				if(toa == 0)
+				int count = cbxDest.Items.Count;
+				if(count == 0)
 				{
 					cbxDest.Text = "";
 					return 0;
 				}
-				if(toa == 1)
+				if(count == 1)
 				{
 					cbxDest.Text = cbxDest.Items[0].ToString();
 					return 1;
@@ -1234,12 +1234,12 @@ namespace telberix.Customs
 		/// Reports whether the default import or export declaration row exists. Any flag other than
 		/// "I" or "E" leaves the SQL empty, so the query fails and false is returned.
 		/// </summary>
-		public static bool CheckDefault(string IEfalg)
+		public static bool CheckDefault(string ieFlag)
 		{
 			string strSql=string.Empty; 
-			if(IEfalg=="I")
+			if(ieFlag=="I")
 				strSql="select count(*) from FORM_HEAD_REL where pre_entry_id='" + inputDefault +"'";
-			if(IEfalg=="E")
+			if(ieFlag=="E")
 				strSql="select count(*) from FORM_HEAD_REL where pre_entry_id='" + outputDefault +"'";
 			OleDbConnection conn = new OleDbConnection();			
 			try
