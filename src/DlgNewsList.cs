@@ -23,7 +23,7 @@ namespace telberix.Customs
 		private System.Windows.Forms.RichTextBox richTextBox;
 		private System.Windows.Forms.Label label_Content;
 		private System.Windows.Forms.ColumnHeader SeqNo;
-		private System.Windows.Forms.ColumnHeader DateTime;
+		private System.Windows.Forms.ColumnHeader PublishDate;
 		private System.Data.DataTable dataTable;
 		private System.Windows.Forms.ContextMenu contextMenu;
 		private System.Windows.Forms.MenuItem menu_Refresh;
@@ -55,7 +55,7 @@ namespace telberix.Customs
 			// order.
 			for (int i=0;i<listView.Items.Count;i++)
 				if(listView.Items[i].SubItems[1].Text.Equals(strNewData))
-					DisplayContend(dataTable.DefaultView[i]);
+					DisplayContent(dataTable.DefaultView[i]);
 		}
 		public static void OpenDlgNewsList()
 		{
@@ -93,7 +93,7 @@ namespace telberix.Customs
 		{
 			this.listView = new System.Windows.Forms.ListView();
 			this.SeqNo = new System.Windows.Forms.ColumnHeader();
-			this.DateTime = new System.Windows.Forms.ColumnHeader();
+			this.PublishDate = new System.Windows.Forms.ColumnHeader();
 			this.contextMenu = new System.Windows.Forms.ContextMenu();
 			this.menu_Refresh = new System.Windows.Forms.MenuItem();
 			this.menu_Delete = new System.Windows.Forms.MenuItem();
@@ -106,7 +106,7 @@ namespace telberix.Customs
 			// 
 			this.listView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
 																					   this.SeqNo,
-																					   this.DateTime});
+																					   this.PublishDate});
 			this.listView.ContextMenu = this.contextMenu;
 			this.listView.Font = new System.Drawing.Font("宋体", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(134)));
 			this.listView.FullRowSelect = true;
@@ -123,10 +123,10 @@ namespace telberix.Customs
 			this.SeqNo.Text = "序号";
 			this.SeqNo.Width = 66;
 			// 
-			// DateTime
+			// PublishDate
 			// 
-			this.DateTime.Text = "发布日期";
-			this.DateTime.Width = 90;
+			this.PublishDate.Text = "发布日期";
+			this.PublishDate.Width = 90;
 			// 
 			// contextMenu
 			// 
@@ -248,7 +248,7 @@ namespace telberix.Customs
 			}
 			catch(System.Exception error)
 			{
-				// DisplayContend shows the failure and leaves the row unread.
+				// DisplayContent shows the failure and leaves the row unread.
 				Console.WriteLine(error.ToString());
 				throw;
 			}
@@ -259,7 +259,7 @@ namespace telberix.Customs
 			richTextBox.Clear();
 			InitListView();
 		}
-		private void DisplayContend(DataRowView dataRowView)
+		private void DisplayContent(DataRowView dataRowView)
 		{
 			try
 			{
@@ -280,7 +280,7 @@ namespace telberix.Customs
 				MessageBox.Show(null, "公告显示失败：" + error.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
-		private void RemoveContend()
+		private void RemoveContent()
 		{
 			// Only the database rows are deleted here. The local table stays as it was until
 			// DataRefresh, so item.Index keeps mapping to the same view rows through the loop.
@@ -295,7 +295,7 @@ namespace telberix.Customs
 		private void listView_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			if(listView.SelectedItems.Count>0)
-				DisplayContend(dataTable.DefaultView[listView.SelectedItems[0].Index]);
+				DisplayContent(dataTable.DefaultView[listView.SelectedItems[0].Index]);
 		}
 
 		private void menu_Refresh_Click(object sender, System.EventArgs e)
@@ -306,7 +306,7 @@ namespace telberix.Customs
 		private void menu_Delete_Click(object sender, System.EventArgs e)
 		{
 			// Delete runs first, then the reload shows the remaining rows.
-			RemoveContend();
+			RemoveContent();
 			DataRefresh();
 		}
 

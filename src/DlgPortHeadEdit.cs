@@ -21,7 +21,7 @@ namespace telberix.Customs
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.TextBox tbPortHead;
 		private System.Windows.Forms.Button btOK;
-		private System.Windows.Forms.Button btCansol;
+		private System.Windows.Forms.Button btCancel;
 		/// <summary>
 		/// 必需的设计器变量。
 		/// </summary>
@@ -102,7 +102,7 @@ namespace telberix.Customs
 			this.label1 = new System.Windows.Forms.Label();
 			this.tbPortHead = new System.Windows.Forms.TextBox();
 			this.btOK = new System.Windows.Forms.Button();
-			this.btCansol = new System.Windows.Forms.Button();
+			this.btCancel = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			// 
 			// label1
@@ -132,20 +132,20 @@ namespace telberix.Customs
 			this.btOK.Text = "确  定(&O)";
 			this.btOK.Click += new System.EventHandler(this.btOK_Click);
 			// 
-			// btCansol
+			// btCancel
 			// 
-			this.btCansol.Location = new System.Drawing.Point(176, 72);
-			this.btCansol.Name = "btCansol";
-			this.btCansol.TabIndex = 3;
-			this.btCansol.Tag = "";
-			this.btCansol.Text = "退  出(&C)";
-			this.btCansol.Click += new System.EventHandler(this.btCansol_Click);
+			this.btCancel.Location = new System.Drawing.Point(176, 72);
+			this.btCancel.Name = "btCancel";
+			this.btCancel.TabIndex = 3;
+			this.btCancel.Tag = "";
+			this.btCancel.Text = "退  出(&C)";
+			this.btCancel.Click += new System.EventHandler(this.btCancel_Click);
 			// 
 			// DlgPortHeadEdit
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(6, 14);
 			this.ClientSize = new System.Drawing.Size(290, 127);
-			this.Controls.Add(this.btCansol);
+			this.Controls.Add(this.btCancel);
 			this.Controls.Add(this.btOK);
 			this.Controls.Add(this.tbPortHead);
 			this.Controls.Add(this.label1);
@@ -162,7 +162,7 @@ namespace telberix.Customs
 		#endregion
 
 		#region 退出
-		private void btCansol_Click(object sender, System.EventArgs e)
+		private void btCancel_Click(object sender, System.EventArgs e)
 		{
 			this.Close();
 		}

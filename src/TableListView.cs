@@ -17,7 +17,7 @@ namespace telberix.Customs
 		private System.Windows.Forms.Label label_TableName;
 		private System.Windows.Forms.Label TableNameText;
 		private System.Windows.Forms.ComboBox comboBox_Field;
-		private System.Windows.Forms.Label label_Feild;
+		private System.Windows.Forms.Label label_Field;
 		private System.Windows.Forms.Label label_Value;
 		private System.Windows.Forms.TextBox textBox_Value;
 		private System.Windows.Forms.Button button_Query;
@@ -27,7 +27,7 @@ namespace telberix.Customs
 		private System.Windows.Forms.Label label_SumPage;
 		private System.Windows.Forms.Label label_SumPageCount;
 		private System.Windows.Forms.NumericUpDown DownCurrentPage;
-		private int SetNumber = 300;
+		private int PageSize = 300;
 
 		/// <summary> 
 		/// Required designer variable.
@@ -69,7 +69,7 @@ namespace telberix.Customs
 			this.TableNameText = new System.Windows.Forms.Label();
 			this.comboBox_Field = new System.Windows.Forms.ComboBox();
 			this.textBox_Value = new System.Windows.Forms.TextBox();
-			this.label_Feild = new System.Windows.Forms.Label();
+			this.label_Field = new System.Windows.Forms.Label();
 			this.label_Value = new System.Windows.Forms.Label();
 			this.button_Query = new System.Windows.Forms.Button();
 			this.button_ShowAll = new System.Windows.Forms.Button();
@@ -143,14 +143,14 @@ namespace telberix.Customs
 			this.textBox_Value.Text = "";
 			this.textBox_Value.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textBox_Value_KeyPress);
 			// 
-			// label_Feild
+			// label_Field
 			// 
-			this.label_Feild.Location = new System.Drawing.Point(8, 26);
-			this.label_Feild.Name = "label_Feild";
-			this.label_Feild.Size = new System.Drawing.Size(56, 16);
-			this.label_Feild.TabIndex = 0;
-			this.label_Feild.Text = "查询项：";
-			this.label_Feild.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.label_Field.Location = new System.Drawing.Point(8, 26);
+			this.label_Field.Name = "label_Field";
+			this.label_Field.Size = new System.Drawing.Size(56, 16);
+			this.label_Field.TabIndex = 0;
+			this.label_Field.Text = "查询项：";
+			this.label_Field.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			// 
 			// label_Value
 			// 
@@ -213,7 +213,7 @@ namespace telberix.Customs
 			this.Controls.Add(this.label_SumPage);
 			this.Controls.Add(this.button_ShowAll);
 			this.Controls.Add(this.button_Query);
-			this.Controls.Add(this.label_Feild);
+			this.Controls.Add(this.label_Field);
 			this.Controls.Add(this.textBox_Value);
 			this.Controls.Add(this.comboBox_Field);
 			this.Controls.Add(this.TableNameText);
@@ -300,7 +300,7 @@ namespace telberix.Customs
 			// Rows shown are the page's slice of the filtered view: page p covers indices
 			// (p-1)*300 up to p*300-1, stopped early at the view's count. For example, page 2 of
 			// 450 rows shows indices 300 to 449.
-			for(int i=System.Convert.ToInt32(DownCurrentPage.Value-1)*SetNumber;i<DownCurrentPage.Value*SetNumber&&i<table.DefaultView.Count;i++)
+			for(int i=System.Convert.ToInt32(DownCurrentPage.Value-1)*PageSize;i<DownCurrentPage.Value*PageSize&&i<table.DefaultView.Count;i++)
 			{
 				for(int j=0;j<table.Columns.Count;j++)
 				{
@@ -331,7 +331,7 @@ namespace telberix.Customs
 		{
 			// Page count is count/300 rounded up, and at least 1. For example, 600 rows give 2
 			// pages, 601 give 3, and 0 rows give 1.
-			int pages=System.Math.Max(1,(table.DefaultView.Count+this.SetNumber-1)/this.SetNumber);
+			int pages=System.Math.Max(1,(table.DefaultView.Count+this.PageSize-1)/this.PageSize);
 			this.label_SumPageCount.Text=pages+"  页";
 			this.DownCurrentPage.Maximum=pages;
 			this.DownCurrentPage.Minimum=1;

@@ -36,7 +36,7 @@ namespace telberix.Customs.Tests
 				Assert.IsFalse(Press(box, '7').Handled || Press(box, '\b').Handled || Press(box, '.').Handled);
 				Assert.IsTrue(Press(box, '\r').Handled);
 				Assert.AreSame(Ui.Find<Button>(dialog, "btOK"), dialog.ActiveControl);
-				Ui.Click(dialog, "btCansol");
+				Ui.Click(dialog, "btCancel");
 			});
 			CollectionAssert.AreEqual(new[] { "提示", "提示", "提示" }, Ui.Messages);
 			DlgPortHeadEdit again = new DlgPortHeadEdit();
