@@ -454,63 +454,63 @@ namespace telberix.Customs
 			strSql=DBConnection.GetParameter(); 
 			switch(nType)
 			{
-				case 1://查询贸易方式
+				case (int)codeType.TRANSAC://查询成交方式
 					strSql="select * from TRANSAC where TRANS_MODE=?";
 					break;
-				case 2://查询运输方式
+				case (int)codeType.TRANSF://查询运输方式
 					strSql="select * from TRANSF where TRAF_CODE=?";
 					break;
-				case 3://查询计量单位
+				case (int)codeType.UNIT://查询计量单位
 					strSql="select * from UNIT where UNIT_CODE=?";
 					break;
-				case 4://查询币制
+				case (int)codeType.CURR://查询币制
 					strSql="select CURR_CODE,CURR_NAME from CURR where CURR_CODE=?";
 					break;
-				case 5://查询海关
+				case (int)codeType.CUSTOMS://查询海关
 					strSql="select * from CUSTOMS where  CUSTOMS_CO=?";
 					break;
-				case 6://查询国别（地区）
+				case (int)codeType.COUNTRY://查询国别（地区）
 					strSql="select COUNTRY_CO,COUNTRY_NA from COUNTRY where COUNTRY_CO=?";
 					break;	
-				case 7://查询包装种类
+				case (int)codeType.WRAPTYPE://查询包装种类
 					strSql="select * from Wrap_type where WRAP_CODE=?";
 					break;
-				case 8://查询用途
+				case (int)codeType.USERTO://查询用途
 					strSql="select * from USER_TO  where USE_TO_COD=?";
 					break;	
-				case 9://查询指运港
+				case (int)codeType.PORT://查询指运港
 					strSql="select * from PORT where PORT_CODE=?";
 					break;					
-				case 10://查询征免性质
+				case (int)codeType.CUTMODE://查询征免性质
 					strSql="select * from LEVYTYPE where CUT_MODE=?";
 					break;				
-				case 12://查询征减免税方式
+				case (int)codeType.LEVYMODE://查询征减免税方式
 					strSql="select * from LEVYMODE where DUTY_MODE=?";
 					break;				
-				case 22://付款方式
+				case (int)codeType.LCTYPE://付款方式
 					strSql="select * from LC_TYPE where PAY_WAY=?";
 					break;
-				case 11://查询境内目的地
+				case (int)codeType.DISTRICT://查询境内目的地
 					strSql="select * from DISTRICT where DISTRICT_C=?";
 					break;
-				case 17://查询成交方式
+				case (int)codeType.TRADEMODE://查询贸易方式
 					strSql="select TRADE_MODE,ABBR_TRADE from TRADE where TRADE_MODE=?";
 					break;
-				case 20://费用标记
+				case (int)codeType.FEEMARK://费用标记
 					strSql="select * from FEE_MARK where CODE=?";
 					break;
-				case 14://其它标记
+				case (int)codeType.OTHERMARK://其它标记
 					strSql="select * from OTHER_MARK where CODE=?";
 					break;
-				case 21://保险费标记
+				case (int)codeType.INSURMARK://保险费标记
 					strSql="select * from Insur_Mark where CODE=?";
 					break;
 
-				case 13://许可证
+				case (int)codeType.LICENSED://许可证
 					strSql="select * from LICENSED where DOCU_CODE=?";
 					break;	
 					
-				case 23://集装箱型号
+				case (int)codeType.CONTAMODEL://集装箱型号
 					strSql="select * from CONTA_MODEL where CONTA_MODEL_CO=?";
 					break;
 			}
@@ -558,65 +558,65 @@ namespace telberix.Customs
 			string connString=DBConnection.GetParameter();
 			switch(nType)
 			{
-				case 1://查询贸易方式
+				case (int)codeType.TRANSAC://查询成交方式
 					strSql="select * from TRANSAC where TRANS_MODE=?";
 					break;
-				case 2://查询运输方式
+				case (int)codeType.TRANSF://查询运输方式
 					strSql="select * from TRANSF where TRAF_CODE=?";
 					break;
-				case 3://查询计量单位
+				case (int)codeType.UNIT://查询计量单位
 					strSql="select * from UNIT where UNIT_CODE=?";
 					break;
-				case 4://查询币制
+				case (int)codeType.CURR://查询币制
 					strSql="select CURR_CODE,CURR_NAME from CURR where CURR_CODE=?";
 					break;
-				case 5://查询海关
+				case (int)codeType.CUSTOMS://查询海关
 					strSql="select * from CUSTOMS where  CUSTOMS_CO=?";
 					break;
-				case 6://查询国别（地区）
+				case (int)codeType.COUNTRY://查询国别（地区）
 					strSql="select COUNTRY_CO,COUNTRY_NA from COUNTRY where COUNTRY_CO=?";
 					break;	
-				case 7://查询包装种类
+				case (int)codeType.WRAPTYPE://查询包装种类
 					strSql="select * from Wrap_type where WRAP_CODE=?";
 					break;
-				case 8://查询用途
+				case (int)codeType.USERTO://查询用途
 					strSql="select * from USER_TO  where USE_TO_COD=?";
 					break;	
-				case 9://查询指运港
+				case (int)codeType.PORT://查询指运港
 					strSql="select * from PORT where PORT_CODE=?";
 					break;					
-				case 10://查询征免性质
+				case (int)codeType.CUTMODE://查询征免性质
 					strSql="select * from LEVYTYPE where CUT_MODE=?";
 					break;				
-				case 12://查询征减免税方式
+				case (int)codeType.LEVYMODE://查询征减免税方式
 					strSql="select * from LEVYMODE where DUTY_MODE=?";
 					break;		
-				case 18://查询收发货人
+				case (int)codeType.TRADENAME://查询收发货人
 					strSql="select TRADE_CO,FULL_CO from Company where TRADE_CO=?";
 					connString=DBConnection.GetCompany();
 					break;
-				case 22://付款方式
+				case (int)codeType.LCTYPE://付款方式
 					strSql="select * from LC_TYPE where PAY_WAY=?";
 					break;
-				case 11://查询境内目的地
+				case (int)codeType.DISTRICT://查询境内目的地
 					strSql="select * from DISTRICT where DISTRICT_C=?";
 					break;
-				case 17://查询成交方式
+				case (int)codeType.TRADEMODE://查询贸易方式
 					strSql="select TRADE_MODE,ABBR_TRADE from TRADE where TRADE_MODE=?";
 					break;
-				case 20://费用标记
+				case (int)codeType.FEEMARK://费用标记
 					strSql="select * from FEE_MARK where CODE=?";
 					break;
-				case 14://其它标记
+				case (int)codeType.OTHERMARK://其它标记
 					strSql="select * from OTHER_MARK where CODE=?";
 					break;
-				case 21:
+				case (int)codeType.INSURMARK:
 					strSql="select * from Insur_Mark where CODE=?";
 					break;
-				case 13://许可证
+				case (int)codeType.LICENSED://许可证
 					strSql="select * from LICENSED where DOCU_CODE=?";
 					break;
-				case 23://集装箱型号
+				case (int)codeType.CONTAMODEL://集装箱型号
 					strSql="select * from CONTA_MODEL where CONTA_MODEL_CO=?";
 					break;
 			}
@@ -664,64 +664,64 @@ namespace telberix.Customs
 			
 			switch(nType)
 			{
-				case 1:
+				case (int)codeType.TRANSAC:
 					strSql="select * from TRANSAC";
 					break;
-				case 2:
+				case (int)codeType.TRANSF:
 					strSql="select * from TRANSF";
 					break;
-				case 3:
+				case (int)codeType.UNIT:
 					strSql="select * from UNIT";
 					break;
-				case 4:
+				case (int)codeType.CURR:
 					strSql="select CURR_CODE,CURR_NAME from CURR";
 					break;
-				case 5:
+				case (int)codeType.CUSTOMS:
 					strSql="select * from CUSTOMS";
 					break;
-				case 6:
+				case (int)codeType.COUNTRY:
 					strSql="select * from COUNTRY";
 					break;	
-				case 7:
+				case (int)codeType.WRAPTYPE:
 					strSql="select * from Wrap_type";
 					break;
-				case 8:
+				case (int)codeType.USERTO:
 					strSql="select * from USER_TO";
 					break;	
-				case 9:
+				case (int)codeType.PORT:
 					strSql="select * from PORT";
 					break;					
-				case 10:
+				case (int)codeType.CUTMODE:
 					strSql="select * from LEVYTYPE";
 					break;				
-				case 12:
+				case (int)codeType.LEVYMODE:
 					strSql="select * from LEVYMODE";
 					break;				
-				case 11:
+				case (int)codeType.DISTRICT:
 					strSql="select * from DISTRICT";
 					break;
-				case 17:
+				case (int)codeType.TRADEMODE:
 					strSql="select TRADE_MODE,ABBR_TRADE from TRADE";
 					break;
-				case 20://费用标记
+				case (int)codeType.FEEMARK://费用标记
 					strSql="select * from FEE_MARK";
 					break;
-				case 14://其它标记
+				case (int)codeType.OTHERMARK://其它标记
 					strSql="select * from OTHER_MARK";
 					break;
-				case 21:
+				case (int)codeType.INSURMARK:
 					strSql="select * from INSUR_MARK";
 					break;
-				case 13://许可证
+				case (int)codeType.LICENSED://许可证
 					strSql="select * from LICENSED";
 					break;	
-				case 23://集装箱型号
+				case (int)codeType.CONTAMODEL://集装箱型号
 					strSql="select * from CONTA_MODEL";
 					break;
-				case 22://付款方式
+				case (int)codeType.LCTYPE://付款方式
 					strSql="select * from LC_TYPE";
 					break;
-				case 18://查询收发货人
+				case (int)codeType.TRADENAME://查询收发货人
 					strSql="select TRADE_CO,FULL_CO from Company";
 					connString=DBConnection.GetCompany();
 					break;
