@@ -103,14 +103,14 @@ namespace telberix.Customs
 
         protected override XmlSchema GetSchemaSerializable()
         {
-             MemoryStream stream = new MemoryStream();
+            MemoryStream stream = new MemoryStream();
             WriteXmlSchema(new XmlTextWriter(stream, null));
             // Rewind so XmlSchema.Read starts from the first byte that was written.
             stream.Position = 0;
             return System.Xml.Schema.XmlSchema.Read(new XmlTextReader(stream), null);
         }
 
-                 internal void InitVars()
+        internal void InitVars()
         {
 
         }

@@ -342,9 +342,9 @@ namespace telberix.Customs
 
 		private void ShowAll()
 		{
-		table.DefaultView.RowFilter=string.Empty;
-		ShowPageNumber();
-		ShowRows();
+			table.DefaultView.RowFilter=string.Empty;
+			ShowPageNumber();
+			ShowRows();
 		}
 
 		private static string EscapeLikeValue(string value)
